@@ -1,0 +1,33 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class LeaveABL : MonoBehaviour
+{
+    private GameMaster gm;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        gm = FindObjectOfType<GameMaster>();
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+
+    /// <summary>
+    /// The next-level flag and this trigger's transform as checkpoint are saved before
+    /// "MetricsScene" loads.
+    /// </summary>
+    private void OnTriggerEnter(Collider other)
+    {
+        if (other.GetComponent<Control_Player>())
+        {
+           gm.SetNextLevel(true);
+           gm.SaveCheckpoint(transform);
+           SceneManager.LoadScene("MetricsScene");
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no code, so only its presence on an object can matter.
+/// </summary>
+public class Reticle : MonoBehaviour
+{
+
+}
