@@ -18,4 +18,10 @@ public class VaseContain : MonoBehaviour
     {
        
     }
+
+    // Read by BreakWhenThrown, which spawns vaseSpawns[index] when the vase breaks.
+    public int GetIndex()
+    {
+        return index;
+    }
 }
