@@ -96,6 +96,7 @@ public class GameMaster : MonoBehaviour
 
         //initalizes the slot of each enemy
         AssignEnemySlots();
+        AssignLockSlots();
         // Reallocated on every StartGM, so defeats and opened locks since the last save are
         // dropped. Indexes follow the order of the enemies and Locks arrays.
         curDefeats = new bool[enemies.Length];
