@@ -27,9 +27,10 @@ public class ExitTriggerLook : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (boss == null)
+        if (boss == null && coroutine != null)
         {
             StartCoroutine(coroutine);
+            coroutine = null;
         }
 
         // The exit effect is kept hidden every frame until 4 s after the boss is gone.
