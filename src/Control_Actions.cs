@@ -33,11 +33,11 @@ public class Control_Actions : MonoBehaviour
     }
 
     /// <summary>
-    /// Starts pushing the selected block; calls while a push runs do nothing.
+    /// Starts pushing the selected block; calls while a push runs or the Climb prompt shows do nothing.
     /// </summary>
     public void Push()
     {
-        if (isPushing)
+        if (isPushing || curState == ButtonState.Climb)
         {
             return;
         }

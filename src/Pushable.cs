@@ -113,7 +113,9 @@ public class Pushable : MonoBehaviour
             // TriggerCheck runs below.
             if ((inRightTrigger == false && inLeftTrigger == false && inForwardTrigger == false) && inBackTrigger == false)
             {
+                if (isActivated) ActionButton.EndPush();
                 isActivated = false;
+                canCallPush = true;
             }
             
 
