@@ -263,8 +263,6 @@ public class DekuScrub : Entity_Enemy {
     // A bomb forces it out of hiding first, so the damage always passes the hiding check in
     // Damaged.
     anim.SetBool("isHiding", false);
-    // Bombs always deal 3, whatever value was passed in.
-    Damaged(3);
   }
 
   public override void Die() {

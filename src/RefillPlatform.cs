@@ -19,9 +19,9 @@ public class RefillPlatform : MonoBehaviour
 
     public void OnTriggerEnter(Collider other)
     {
-        if(enPlay.myStats.curHearts < enPlay.myStats.maxHearts && other.gameObject.name == "PlayerBody") //if player is not at max health refill health to max
+        if(enPlay.myStats.curHearts < enPlay.myStats.maxHearts*4 && other.gameObject.name == "PlayerBody") //if player is not at max health refill health to max
             {
-                enPlay.myStats.curHearts = enPlay.myStats.maxHearts;
+                enPlay.myStats.curHearts = enPlay.myStats.maxHearts*4;
             }
 
         if (other.gameObject.name == "PlayerBody" && conIn.GetAmmo() < conIn.maxSeeds) //if seed amount is below maximum refill to maximum
