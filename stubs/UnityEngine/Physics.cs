@@ -8,8 +8,11 @@ namespace UnityEngine
 {
     public class Collider : Component
     {
-        public bool enabled = true;
+        bool on = true;
         public bool isTrigger;
+
+        /// <summary>Switching it off ends its contacts silently; switched on again, they enter anew.</summary>
+        public bool enabled { get => on; set { if (!value) Physics.Forget(this); on = value; } }
         internal virtual Bounds LocalBox => new Bounds(Vector3.zero, Vector3.one);
 
         public Bounds bounds
@@ -94,6 +97,8 @@ namespace UnityEngine
         public float mass = 1f;
         public RigidbodyConstraints constraints;
         internal bool movedThisStep;
+
+        internal override void EngineClone() => velocity = angularVelocity = Vector3.zero;
 
         public Vector3 position { get => transform.position; set => transform.position = value; }
 
@@ -213,36 +218,36 @@ namespace UnityEngine
             foreach (Rigidbody rb in World.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody>()).ToArray())
                 rb.Integrate(dt);
             Collider[] live = Live().ToArray();
-            var now = new HashSet<(Collider, Collider)>();
+            var before = new HashSet<(Collider, Collider)>(touching);
+            touching.Clear();
             for (int i = 0; i < live.Length; i++)
                 for (int j = i + 1; j < live.Length; j++)
-                    if (live[i].gameObject != live[j].gameObject && live[i].bounds.Intersects(live[j].bounds)) now.Add((live[i], live[j]));
-            foreach (var (a, b) in now)
+                    if (live[i].gameObject != live[j].gameObject && live[i].bounds.Intersects(live[j].bounds)) touching.Add((live[i], live[j]));
+            foreach (var (a, b) in touching.ToArray())
             {
                 if (!a.Live || !b.Live) continue;
                 if (a.isTrigger || b.isTrigger)
                 {
-                    string message = touching.Contains((a, b)) ? "OnTriggerStay" : "OnTriggerEnter";
+                    string message = before.Contains((a, b)) ? "OnTriggerStay" : "OnTriggerEnter";
                     Deliver(a.gameObject, message, b);
                     Deliver(b.gameObject, message, a);
                 }
-                else if (!touching.Contains((a, b)))
+                else if (!before.Contains((a, b)))
                 {
                     Deliver(a.gameObject, "OnCollisionEnter", Contact(b, a));
                     Deliver(b.gameObject, "OnCollisionEnter", Contact(a, b));
                 }
             }
-            foreach (var (a, b) in touching)
-                if (!now.Contains((a, b)) && a.Live && b.Live && (a.isTrigger || b.isTrigger))
+            foreach (var (a, b) in before)
+                if (!touching.Contains((a, b)) && a.Live && b.Live && (a.isTrigger || b.isTrigger))
                 {
                     Deliver(a.gameObject, "OnTriggerExit", b);
                     Deliver(b.gameObject, "OnTriggerExit", a);
                 }
-            touching.Clear();
-            touching.UnionWith(now);
         }
 
         internal static void Clear() => touching.Clear();
+        internal static void Forget(Collider c) => touching.RemoveWhere(p => p.Item1 == c || p.Item2 == c);
 
         static Collision Contact(Collider other, Collider self)
         {

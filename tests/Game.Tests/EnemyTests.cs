@@ -70,10 +70,13 @@ public class EnemyTests : GameTest
         Blast(deku.transform.position);
         Host.Frame();
         Assert.True(deku.anim.GetCurrentAnimatorStateInfo(0).IsName("Flinch 0"));
-        Assert.Equal(2, deku.myStats.curHearts);
-        Host.Frame();
-        Blast(deku.transform.position);
-        Host.Frame();
+        Assert.Equal(5, deku.myStats.curHearts);
+        for (int i = 0; i < 2; i++)
+        {
+            Host.Frame();
+            Blast(deku.transform.position);
+            Host.Frame();
+        }
         Assert.True(deku.anim.GetBool("isDying"));
         deku.SendMessage("Disappear");
         Host.Frame();
