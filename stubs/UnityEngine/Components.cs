@@ -15,7 +15,6 @@ namespace UnityEngine
         /// <summary>In FixedUpdate and the physics messages this is the fixed step.</summary>
         public static float deltaTime => inFixedStep ? fixedDeltaTime : frameDelta * timeScale;
         public static float time => inFixedStep ? fixedTime : frameTime;
-        public static float unscaledDeltaTime => frameDelta;
         public static float unscaledTime { get; internal set; }
         public static int frameCount { get; internal set; }
     }
@@ -96,7 +95,7 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60f, aspect = 16f / 9f;
+        const float fieldOfView = 60f, aspect = 16f / 9f;
         public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.tag == "MainCamera");
 
         public Ray ViewportPointToRay(Vector3 p)

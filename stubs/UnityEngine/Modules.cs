@@ -93,14 +93,11 @@ namespace UnityEngine.InputSystem.Controls
     {
         public AxisControl x { get; } = new AxisControl();
         public AxisControl y { get; } = new AxisControl();
-        public Vector2 ReadValue() => new Vector2(x.value, y.value);
     }
 
     public class DpadControl
     {
-        public ButtonControl up { get; } = new ButtonControl();
         public ButtonControl down { get; } = new ButtonControl();
-        public ButtonControl left { get; } = new ButtonControl();
         public ButtonControl right { get; } = new ButtonControl();
     }
 }
@@ -113,10 +110,8 @@ namespace UnityEngine.InputSystem.Utilities
 
 namespace UnityEngine.InputSystem
 {
-    public class InputDevice { }
-
     /// <summary>Never null.</summary>
-    public class Keyboard : InputDevice
+    public class Keyboard
     {
         public static Keyboard current { get; internal set; } = new Keyboard();
         public KeyControl wKey { get; } = new KeyControl();
@@ -131,7 +126,7 @@ namespace UnityEngine.InputSystem
     }
 
     /// <summary>Null until the host connects one.</summary>
-    public class Gamepad : InputDevice
+    public class Gamepad
     {
         public static Gamepad current { get; internal set; }
         public ButtonControl buttonSouth { get; } = new ButtonControl();

@@ -27,7 +27,6 @@ namespace UnityEngine
             }
         }
 
-        public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
         internal bool Live => enabled && !destroyed && gameObject.activeInHierarchy;
     }
 
@@ -88,13 +87,12 @@ namespace UnityEngine
         FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
     }
 
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Force, Impulse }
 
     /// <summary>No gravity: velocity moves the object each physics step along the axes left free.</summary>
     public class Rigidbody : Component
     {
         public Vector3 velocity, angularVelocity;
-        public float mass = 1f;
         public RigidbodyConstraints constraints;
         internal bool movedThisStep;
 
@@ -104,9 +102,7 @@ namespace UnityEngine
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
-            if (mode == ForceMode.Impulse) velocity += force / mass;
-            else if (mode == ForceMode.VelocityChange) velocity += force;
-            else velocity += force * Time.fixedDeltaTime / (mode == ForceMode.Force ? mass : 1f);
+            velocity += mode == ForceMode.Impulse ? force : force * Time.fixedDeltaTime;
         }
 
         public void MovePosition(Vector3 target)
@@ -146,7 +142,6 @@ namespace UnityEngine
     {
         public Collider collider { get; internal set; }
         public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
         public ContactPoint[] contacts { get; internal set; }
     }
 
