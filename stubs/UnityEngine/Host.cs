@@ -157,7 +157,11 @@ namespace UnityEngine
             RunStarts();
             Call("Update");
             foreach (Component c in World.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).ToArray())
-                if (!c.destroyed) c.EngineUpdate();
+                if (!c.destroyed)
+                {
+                    try { c.EngineUpdate(); }
+                    catch (Exception e) { Report(e); }
+                }
             foreach (Coroutine c in World.coroutines.ToArray())
             {
                 if (c.owner.destroyed || !c.owner.gameObject.activeInHierarchy) c.done = true;
