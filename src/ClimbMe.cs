@@ -91,8 +91,8 @@ public class ClimbMe : MonoBehaviour
             TriggerCheck();
             if (inTrigger) triggerTime += Time.deltaTime;
 
-            // W, or left stick x above the 0.1 dead zone, counts as moving.
-            if (keyboard.wKey.isPressed || gamepad.leftStick.x.ReadValue() > 0.1f) isMoving = true;
+            // W, or left stick y (forward) above the 0.1 dead zone, counts as moving.
+            if (keyboard.wKey.isPressed || gamepad.leftStick.y.ReadValue() > 0.1f) isMoving = true;
             else isMoving = false;
         }
         else

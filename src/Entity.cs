@@ -85,17 +85,17 @@ public class Entity : MonoBehaviour
     }
 
     /// <summary>
-    /// Damage, then t seconds in which no damage lands.
+    /// Damage, then, if it landed, t seconds in which no damage lands.
     /// </summary>
     public void Damaged(int i, float t)
     {
-        if (myStats.timedInvincible)
-        {
-            return;
-        }
+        int before = myStats.curHearts;
         Damaged(i);
-        myStats.timedInvincible = true;
-        invincibleTime = t;
+        if (myStats.curHearts < before)
+        {
+            myStats.timedInvincible = true;
+            invincibleTime = t;
+        }
     }
 
     // A dead entity stops updating, so it no longer counts as active and enabled.

@@ -296,6 +296,7 @@ public class GameMaster : MonoBehaviour
                 if (savedDefeats[i])
                 {
                     Destroy(enemies[i].gameObject);
+                    curDefeats[i] = true;
                 }
             }
         }
@@ -308,6 +309,7 @@ public class GameMaster : MonoBehaviour
             if (savedLocks[i])
             {
                 Locks[i].ForceOpen();
+                curLocks[i] = true;
             }
         }
 

@@ -346,5 +346,7 @@ public class Pushable : MonoBehaviour
     public void toggleActivated()
     {
         isActivated = !isActivated;
+        // Each push turns the player to its side once.
+        rotationSet = false;
     }
 }

@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 public class TargetEnabled : MonoBehaviour
 {
     public GameObject target;
-    public PushMe locked;
+    public Pushable locked;
     bool waiting = true;
     WaitForSecondsRealtime wait;
     
@@ -24,7 +24,7 @@ public class TargetEnabled : MonoBehaviour
     void Update()
     {
         // While lockedIn stays true, a new three-second coroutine starts every frame.
-        if (locked.GetComponent<PushMe>().lockedIn)
+        if (locked.GetComponent<Pushable>().lockedIn)
         {
             StartCoroutine(EnableTarget());
         }

@@ -107,9 +107,9 @@ namespace UnityEngine
 
     public struct AnimatorStateInfo
     {
-        internal string state;
+        internal string state, tag;
         public bool IsName(string name) => state == name;
-        public bool IsTag(string tag) => false;
+        public bool IsTag(string tag) => this.tag == tag;
     }
 
     public class StateMachineBehaviour : ScriptableObject
@@ -125,13 +125,15 @@ namespace UnityEngine
     {
         Dictionary<string, bool> parameters = new Dictionary<string, bool>();
         internal List<(string state, StateMachineBehaviour behaviour)> behaviours = new List<(string, StateMachineBehaviour)>();
+        internal Dictionary<string, string> tags = new Dictionary<string, string>();
         string state = "";
 
         public void SetBool(string name, bool value) => parameters[name] = value;
         public bool GetBool(string name) => parameters.TryGetValue(name, out bool v) && v;
         public void SetTrigger(string name) => parameters[name] = true;
         public void ResetTrigger(string name) => parameters[name] = false;
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { state = state };
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) =>
+            new AnimatorStateInfo { state = state, tag = tags.TryGetValue(state, out string tag) ? tag : "" };
 
         public void Play(string stateName)
         {
@@ -153,6 +155,7 @@ namespace UnityEngine
         {
             parameters = new Dictionary<string, bool>(parameters);
             behaviours = behaviours.ToList();
+            tags = new Dictionary<string, string>(tags);
         }
     }
 

@@ -96,6 +96,9 @@ namespace UnityEngine
         public static void AddState(Animator animator, string state, StateMachineBehaviour behaviour) =>
             animator.behaviours.Add((state, behaviour));
 
+        /// <summary>Gives a state of the animator its tag, as the animator controller would.</summary>
+        public static void TagState(Animator animator, string state, string tag) => animator.tags[state] = tag;
+
         public static void Focus(bool inFocus)
         {
             foreach (MonoBehaviour m in Scripts()) World.Send(m, "OnApplicationFocus", inFocus);

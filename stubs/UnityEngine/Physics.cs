@@ -213,11 +213,13 @@ namespace UnityEngine
             foreach (Rigidbody rb in World.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody>()).ToArray())
                 rb.Integrate(dt);
             Collider[] live = Live().ToArray();
+            bool[] moves = live.Select(Moves).ToArray();
             var before = new HashSet<(Collider, Collider)>(touching);
             touching.Clear();
             for (int i = 0; i < live.Length; i++)
                 for (int j = i + 1; j < live.Length; j++)
-                    if (live[i].gameObject != live[j].gameObject && live[i].bounds.Intersects(live[j].bounds)) touching.Add((live[i], live[j]));
+                    if (live[i].gameObject != live[j].gameObject && (moves[i] || moves[j]) && live[i].bounds.Intersects(live[j].bounds))
+                        touching.Add((live[i], live[j]));
             foreach (var (a, b) in touching.ToArray())
             {
                 if (!a.Live || !b.Live) continue;
@@ -240,6 +242,10 @@ namespace UnityEngine
                     Deliver(b.gameObject, "OnTriggerExit", a);
                 }
         }
+
+        /// <summary>Only a collider that moves with a body, its own or one above it, meets others.</summary>
+        static bool Moves(Collider c) => c is CharacterController || c.GetComponentInParent<Rigidbody>() != null
+                                         || c.GetComponentInParent<CharacterController>() != null;
 
         internal static void Clear() => touching.Clear();
         internal static void Forget(Collider c) => touching.RemoveWhere(p => p.Item1 == c || p.Item2 == c);

@@ -13,11 +13,12 @@ public class EnemyTests : GameTest
         GameObject p = Host.Prefab(name);
         p.layer = LayerMask.NameToLayer("Projectile");
         p.AddComponent<T>();
+        p.AddComponent<Rigidbody>();
         Box(p, 0.3f);
         return p;
     }
 
-    static void Blast(Vector3 at) => Box(Obj("Blast", at)).gameObject.AddComponent<Bomb_Explosion>();
+    static void Blast(Vector3 at) => Box(Obj("Blast", at)).gameObject.AddComponent<Rigidbody>().gameObject.AddComponent<Bomb_Explosion>();
 
     DekuScrub Deku(Vector3 at, Vector3 point)
     {
@@ -85,16 +86,22 @@ public class EnemyTests : GameTest
     }
 
     [Fact]
-    public void HidingScrubTakesNoSeedDamage()
+    public void AFlinchingScrubStandsUntilItsFlinchEndsAndAHidingOneTakesNoDamage()
     {
         DekuScrub deku = null;
-        Play("Woods", () => deku = Deku(new Vector3(0, 1, 4), new Vector3(0, 1, 4)));
-        Host.Frame();
-        Assert.True(deku.anim.GetBool("isHiding"));
+        Vector3 at = new Vector3(0, 1, 20);
+        Play("Woods", () => deku = Deku(at, new Vector3(5, 1, 20)));
+        Host.TagState(deku.anim, "Flinch 0", "1");
         deku.Damaged(2);
-        Assert.Equal(8, deku.myStats.curHearts);
-        MovePlayer(level, new Vector3(0, 1, -4));
-        Assert.False(deku.anim.GetBool("isHiding"));
+        Host.Run(4.5f);
+        Assert.Equal(at, deku.transform.position);
+        deku.anim.Play("Idle");
+        deku.SendMessage("EndFlinch");
+        Host.Run(1f);
+        Assert.NotEqual(at, deku.transform.position);
+
+        MovePlayer(level, deku.transform.position + new Vector3(0, 0, -4));
+        Assert.True(deku.anim.GetBool("isHiding"));
         deku.Damaged(2);
         Assert.Equal(6, deku.myStats.curHearts);
     }
@@ -253,7 +260,7 @@ public class EnemyTests : GameTest
         MovePlayer(level, new Vector3(0, 1, 16.5f));
         Assert.True(pop.GetComponent<Animator>().GetBool("Melee"));
         Assert.False(gml.gears.isPlaying);
-        Box(Obj("Seed", new Vector3(0, 3, 20))).gameObject.AddComponent<Slingshot_Seed>();
+        Box(Obj("Seed", new Vector3(0, 3, 20))).gameObject.AddComponent<Rigidbody>().gameObject.AddComponent<Slingshot_Seed>();
         Host.Frame();
         Assert.True(gml.anim.GetBool("isStunned"));
         gml.anim.SetBool("isStunned", false);

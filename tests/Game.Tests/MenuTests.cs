@@ -254,6 +254,9 @@ public class MenuTests : GameTest
         Debug(debug.Invulnerable);
         Debug(debug.DealDamage);
         Assert.Equal(12, level.entity.myStats.curHearts);
+        Debug(debug.Invulnerable);
+        Debug(debug.DealDamage);
+        Assert.Equal(11, level.entity.myStats.curHearts);
         Debug(debug.KillEnemies);
         Assert.Equal(2, Object.FindObjectsOfType<Enemy_Blocker>().Count(e => !e.enabled));
         Debug(debug.Teleport);

@@ -72,6 +72,11 @@ public class ProgressTests : GameTest
         Assert.True(foes[0] != null && foes[0].enabled);
         Assert.False(locks[1].gameObject.activeSelf);
         Assert.True(locks[0].gameObject.activeSelf);
+
+        level.gm.LoadCheckpoint();
+        Host.Frame(2);
+        Assert.True(foes[1] == null);
+        Assert.False(locks[1].gameObject.activeSelf);
     }
 
     [Fact]
@@ -329,12 +334,12 @@ public class ProgressTests : GameTest
         Assert.True(key == null);
 
         MovePlayer(level, new Vector3(-10, 1, 0));
-        UnityEngine.Object.Instantiate(Box(Host.Prefab("Bomb"), 1f, false).gameObject, coins[1].transform.position, Quaternion.identity);
+        UnityEngine.Object.Instantiate(Box(Host.Prefab("Bomb"), 1f, false).gameObject.AddComponent<Rigidbody>(), coins[1].transform.position, Quaternion.identity);
         Host.Frame(2);
         Assert.True(coins[0] == null && coins[1] == null && coins[2] != null);
         Assert.False(teleporter.activeSelf);
 
-        UnityEngine.Object.Instantiate(Box(Host.Prefab("Seed_Bullet"), 1f, false).gameObject, coins[2].transform.position, Quaternion.identity);
+        UnityEngine.Object.Instantiate(Box(Host.Prefab("Seed_Bullet"), 1f, false).gameObject.AddComponent<Rigidbody>(), coins[2].transform.position, Quaternion.identity);
         Host.Frame(2);
         Assert.True(teleporter.activeSelf);
         Assert.False(hint.activeSelf);

@@ -17,6 +17,7 @@ public class PuzzleTests : GameTest
     {
         Vector3 at = g.transform.position;
         Box(g, 1.5f);
+        g.AddComponent<Rigidbody>();
         g.AddComponent<AudioSource>();
         Level.Child(g, "Mesh").AddComponent<MeshRenderer>();
         STOP stop = Level.Child(g, "Stop").AddComponent<STOP>();
@@ -152,9 +153,16 @@ public class PuzzleTests : GameTest
     }
 
     [Fact]
-    public void ButtonCountsOnlyTheTimeThePushedBoxStaysStill()
+    public void ButtonCountsOnlyTheTimeThePushedBoxStaysStillAndItsLockShowsTheTarget()
     {
-        Pushable box = PushLevel(new Vector3(7, 1, 0), Button);
+        GameObject target = null;
+        Pushable box = PushLevel(new Vector3(7, 1, 0), () =>
+        {
+            Button();
+            TargetEnabled shows = Obj("Shows").AddComponent<TargetEnabled>();
+            shows.locked = Object.FindObjectOfType<Pushable>();
+            shows.target = target = Obj("Target");
+        });
         Host.Run(0.7f);
         Assert.True(button.boxInTrigger);
         Host.Stick(Gamepad.current.leftStick, 0, 0);
@@ -166,6 +174,10 @@ public class PuzzleTests : GameTest
         Assert.False(button.buttonEngaged);
         Host.Run(0.2f);
         Assert.True(box.lockedIn);
+        Host.Run(2.8f);
+        Assert.False(target.activeSelf);
+        Host.Run(0.2f);
+        Assert.True(target.activeSelf);
     }
 
     [Fact]
@@ -185,9 +197,11 @@ public class PuzzleTests : GameTest
         Assert.False(box.isActivated);
         Assert.False(level.actions.isPushing);
 
+        level.player.transform.rotation = Quaternion.Euler(0, 70, 0);
         MovePlayer(level, box.transform.position + new Vector3(-1.2f, 0, 0), 2);
         Host.Run(0.5f);
         Assert.True(box.transform.position.x > x + 1f);
+        Near(Vector3.right, level.player.transform.forward);
     }
 
     [Fact]
@@ -200,9 +214,10 @@ public class PuzzleTests : GameTest
         Assert.Equal(5.9f, box.transform.position.x, 0.2f);
     }
 
-    /// <summary>A ledge (a PushMe block when pushMe) that the player walks into with W held.</summary>
-    void ClimbLevel(bool pushMe)
+    /// <summary>A ledge (a PushMe block when pushMe) that the player walks into with W held, or the stick forward.</summary>
+    void ClimbLevel(bool pushMe, bool stick = false)
     {
+        if (stick) Host.ConnectGamepad();
         Play("Climb", () =>
         {
             level = new Level();
@@ -211,14 +226,15 @@ public class PuzzleTests : GameTest
             ClimbMe climb = ledge.AddComponent<ClimbMe>();
             Block(ledge, pushMe ? new MonoBehaviour[] { climb, ledge.AddComponent<PushMe>() } : new[] { climb });
         });
-        Host.Press(Keyboard.current.wKey);
+        if (stick) Host.Stick(Gamepad.current.leftStick, 0, 1);
+        else Host.Press(Keyboard.current.wKey);
         MovePlayer(level, new Vector3(0, 1, 1.8f), 5);
     }
 
     [Fact]
     public void PlayerHeldAgainstALedgeClimbsOntoIt()
     {
-        ClimbLevel(false);
+        ClimbLevel(false, true);
         Assert.Equal(1f, level.player.transform.position.y);
         Host.Run(0.3f);
         Assert.Equal(new Vector3(0, 2.5f, 3), level.player.transform.position);
@@ -240,25 +256,5 @@ public class PuzzleTests : GameTest
         Host.Press(Keyboard.current.numpad2Key);
         Host.Frame();
         Assert.Equal(new Vector3(0, 2.5f, 3), level.player.transform.position);
-    }
-
-    [Fact]
-    public void PushMeLockedOnAButtonShowsTheTargetThreeSecondsLater()
-    {
-        GameObject target = null;
-        Play("Locked", () =>
-        {
-            level = new Level();
-            PushMe block = Obj("Block", new Vector3(0, 1, 5)).AddComponent<PushMe>();
-            Block(block.gameObject, block);
-            block.lockedIn = true;
-            TargetEnabled shows = Obj("Shows").AddComponent<TargetEnabled>();
-            shows.locked = block;
-            shows.target = target = Obj("Target");
-        });
-        Host.Run(2.9f);
-        Assert.False(target.activeSelf);
-        Host.Run(0.2f);
-        Assert.True(target.activeSelf);
     }
 }

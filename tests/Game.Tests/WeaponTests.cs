@@ -109,7 +109,7 @@ public class WeaponTests : GameTest
             ammo = Thing<AmmoPickup>("Ammo", V(4, 1, 0));
             bombs = Thing<BombPickup>("Bombs", V(8, 1, 0));
             heart = Thing<Health_Pickup>("Heart", V(12, 1, 0));
-            refill = Thing<RefillPlatform>("Refill", V(16, 1, 0));
+            refill = Thing<RefillPlatform>("Refill", V(16, 0.45f, 0));
         });
         level.entity.Damaged(4);
         To(ammo);
