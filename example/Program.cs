@@ -1,9 +1,10 @@
 // The example does the engine's part for a small level: it builds the scene's objects, runs frames
-// and walks the player through an ammo pickup, lava and two objective huts, the second of which
-// ends the level. Everything else is done by the game's own classes.
+// and holds the D key to walk the player through an ammo pickup, lava and two objective huts, the
+// second of which ends the level. Everything else is done by the game's own classes.
 using System;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.InputSystem;
 using UnityEngine.UI;
 
 static class Program
@@ -76,10 +77,13 @@ static class Program
         Console.WriteLine($"   saved: {(GameMaster.isSaved ? "yes" : "no")}, scene \"{GameMaster.savedScene}\", at {GameMaster.savedPlayerPos}");
     }
 
-    static void Walk(string step, Vector3 to, float seconds)
+    /// <summary>Holds D, which walks the player to the camera's right, then lets go and waits.</summary>
+    static void Walk(string step, float seconds, float wait)
     {
-        player.transform.position = to;
+        Host.Press(Keyboard.current.dKey);
         Host.Run(seconds);
+        Host.Release(Keyboard.current.dKey);
+        Host.Run(wait);
         Report(step);
     }
 
@@ -91,12 +95,13 @@ static class Program
         Host.Load("Meadow");
         Host.Frame();
         Report("the level starts in \"" + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + "\"");
-        Walk("the player walks over the ammo pickup", new Vector3(5, 1, 0), 0.2f);
-        Walk("the player stands in the lava for 3 seconds", new Vector3(10, 1, 0), 3f);
-        Walk("the player reaches the first hut", new Vector3(15, 1, 0), 1.5f);
-        player.transform.position = new Vector3(20, 1, 0);
-        Host.Frame(2);
-        Console.WriteLine("-- the player reaches the second hut, which ends the level");
+        Walk("the player walks right over the ammo pickup", 1f, 0.2f);
+        Walk("the player walks into the lava and stands in it for 2 seconds", 1f, 2f);
+        Walk("the player walks on to the first hut", 1f, 1.5f);
+        Host.Press(Keyboard.current.dKey);
+        for (int frame = 0; frame < 100 && !GameMaster.isNextLevel; frame++) Host.Frame();
+        Host.Release(Keyboard.current.dKey);
+        Console.WriteLine("-- the player walks on to the second hut, which ends the level");
         Console.WriteLine($"   saved: scene \"{GameMaster.savedScene}\", at {GameMaster.savedPlayerPos}, next level flag {GameMaster.isNextLevel}");
         Host.Frame();
         Report("the next level \"" + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + "\" has started and its player recorded the new level");

@@ -3,7 +3,9 @@ using UnityEngine.InputSystem;
 
 /// <summary>
 /// The action button: pushes the selected block, and climbs onto the selected ledge, either at once
-/// or when the action key is pressed while the Climb prompt shows.
+/// or when the action key is pressed while the Climb prompt shows. With nothing prompted, the action
+/// key (numpad 2, gamepad north) picks up the nearest CarryMe object and throws it on the next
+/// press; the bomb key (numpad 7, right shoulder) takes a lit bomb from the bag into empty hands.
 /// </summary>
 public class Control_Actions : MonoBehaviour
 {
@@ -14,21 +16,87 @@ public class Control_Actions : MonoBehaviour
     public int curPrior = 0;
     public ButtonState curState = ButtonState.None;
     public bool isPushing = false;
+    public GameObject bombPrefab;
+    public float reach = 1.5f;
+    public float holdHeight = 1.5f;
+    public float throwSpeed = 10f;
     private GameObject pushed;
     private Control_Player player;
+    private Control_Inventory inv;
 
     // Start is called before the first frame update
     void Start()
     {
         player = GetComponent<Control_Player>();
+        inv = GetComponent<Control_Inventory>();
     }
 
     // Update is called once per frame
     void Update()
     {
-        if (curState == ButtonState.Climb && (Keyboard.current.numpad2Key.wasPressedThisFrame || (Gamepad.current != null && Gamepad.current.buttonNorth.wasPressedThisFrame)))
+        bool action = Keyboard.current.numpad2Key.wasPressedThisFrame || (Gamepad.current != null && Gamepad.current.buttonNorth.wasPressedThisFrame);
+        bool bomb = Keyboard.current.numpad7Key.wasPressedThisFrame || (Gamepad.current != null && Gamepad.current.rightShoulder.wasPressedThisFrame);
+        if (curState == ButtonState.Climb && action)
         {
             Climb();
+        }
+        else if (curState == ButtonState.None && !isPushing && action)
+        {
+            if (itemInHands != null)
+            {
+                Throw();
+            }
+            else
+            {
+                PickUp();
+            }
+        }
+        else if (bomb && itemInHands == null && inv.GetBombs() > 0)
+        {
+            inv.SetBombs(inv.GetBombs() - 1);
+            GameObject lit = Instantiate(bombPrefab, transform.position, transform.rotation);
+            lit.GetComponent<Bomb>().LightFuse();
+            Hold(lit);
+        }
+    }
+
+    // The nearest CarryMe object within reach, if any, goes into the hands.
+    private void PickUp()
+    {
+        float best = reach;
+        foreach (CarryMe c in FindObjectsOfType<CarryMe>())
+        {
+            float d = Vector3.Distance(c.transform.position, transform.position);
+            if (d <= best)
+            {
+                best = d;
+                itemInHands = c.gameObject;
+            }
+        }
+        if (itemInHands != null)
+        {
+            Hold(itemInHands);
+        }
+    }
+
+    // Held above the player, moving with them.
+    private void Hold(GameObject item)
+    {
+        itemInHands = item;
+        item.GetComponent<Rigidbody>().velocity = Vector3.zero;
+        item.transform.SetParent(transform);
+        item.transform.localPosition = Vector3.up * holdHeight;
+    }
+
+    private void Throw()
+    {
+        GameObject item = itemInHands;
+        itemInHands = null;
+        item.transform.SetParent(null);
+        item.GetComponent<Rigidbody>().velocity = transform.forward * throwSpeed;
+        if (item.GetComponent<BreakWhenThrown>())
+        {
+            item.GetComponent<BreakWhenThrown>().thrown = true;
         }
     }
 

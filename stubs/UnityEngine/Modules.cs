@@ -115,14 +115,18 @@ namespace UnityEngine.InputSystem
     {
         public static Keyboard current { get; internal set; } = new Keyboard();
         public KeyControl wKey { get; } = new KeyControl();
+        public KeyControl aKey { get; } = new KeyControl();
         public KeyControl sKey { get; } = new KeyControl();
+        public KeyControl dKey { get; } = new KeyControl();
         public KeyControl escapeKey { get; } = new KeyControl();
         public KeyControl backquoteKey { get; } = new KeyControl();
         public KeyControl numpad1Key { get; } = new KeyControl();
         public KeyControl numpad2Key { get; } = new KeyControl();
         public KeyControl numpad3Key { get; } = new KeyControl();
+        public KeyControl numpad4Key { get; } = new KeyControl();
         public KeyControl numpad5Key { get; } = new KeyControl();
         public KeyControl numpad6Key { get; } = new KeyControl();
+        public KeyControl numpad7Key { get; } = new KeyControl();
     }
 
     /// <summary>Null until the host connects one.</summary>
@@ -135,8 +139,11 @@ namespace UnityEngine.InputSystem
         public ButtonControl buttonNorth { get; } = new ButtonControl();
         public ButtonControl startButton { get; } = new ButtonControl();
         public ButtonControl selectButton { get; } = new ButtonControl();
+        public ButtonControl leftTrigger { get; } = new ButtonControl();
         public ButtonControl rightTrigger { get; } = new ButtonControl();
+        public ButtonControl rightShoulder { get; } = new ButtonControl();
         public StickControl leftStick { get; } = new StickControl();
+        public StickControl rightStick { get; } = new StickControl();
         public DpadControl dpad { get; } = new DpadControl();
     }
 }

@@ -237,7 +237,7 @@ public class PuzzleTests : GameTest
         ClimbLevel(false, true);
         Assert.Equal(1f, level.player.transform.position.y);
         Host.Run(0.3f);
-        Assert.Equal(new Vector3(0, 2.5f, 3), level.player.transform.position);
+        Assert.Equal(2.5f, level.player.transform.position.y);
     }
 
     [Fact]

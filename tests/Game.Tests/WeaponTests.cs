@@ -27,7 +27,9 @@ public class WeaponTests : GameTest
 
     static GameObject Vase(Vector3 at)
     {
-        GameObject v = Thing<BreakWhenThrown>("Vase", at).gameObject;
+        GameObject v = Thing<BreakWhenThrown>("Vase", at, false).gameObject;
+        v.AddComponent<CarryMe>();
+        v.AddComponent<Rigidbody>();
         v.AddComponent<VaseContain>().vaseSpawns = new[] { Host.Prefab("Heart").AddComponent<Item>().gameObject };
         return v;
     }
@@ -214,19 +216,27 @@ public class WeaponTests : GameTest
     }
 
     [Fact]
-    public void TheSlingshotFiresASeedThatSpendsAmmoAndHurtsTheEnemy()
+    public void TheShotKeyRaisesTheSlingshotWhoseSeedFliesWhereTheStickTurnedTheViewAndHurts()
     {
         Slingshot sling = null;
         Enemy_Blocker enemy = null;
+        Gamepad pad = Host.ConnectGamepad();
         PlayLevel(() =>
         {
-            sling = Sling();
-            enemy = Blocker(V(0, 2.2f, -3));
+            (sling = Sling()).gameObject.SetActive(false);
+            enemy = Blocker(V(4, 1.6f, 0));
         });
+        Animator anim = sling.GetComponent<Animator>();
         Inv.SetAmmo(5);
+        level.perspectives.SetSensitivity(2f);
 
-        Press(Keys.numpad5Key);
-        Assert.True(sling.GetComponent<Animator>().GetBool("isFire"));
+        Press(pad.dpad.right);
+        Assert.True(sling.gameObject.activeSelf && anim.GetBool("isReady"));
+        Host.Stick(pad.rightStick, 1, 0);
+        Host.Run(0.5f);
+        Host.Stick(pad.rightStick, 0, 0);
+        Press(pad.dpad.right);
+        Assert.True(anim.GetBool("isFire"));
         sling.SendMessage("Fire");
         Host.Frame(5);
         Assert.Equal(4, Inv.GetAmmo());
@@ -235,6 +245,11 @@ public class WeaponTests : GameTest
         Assert.False(sling.FakeBullet.activeSelf);
         Host.Run(1.1f);
         Assert.True(sling.FakeBullet.activeSelf);
+
+        sling.SendMessage("PutAway");
+        Assert.False(sling.gameObject.activeSelf);
+        Press(pad.dpad.right);
+        Assert.True(sling.gameObject.activeSelf);
     }
 
     [Fact]
@@ -265,10 +280,11 @@ public class WeaponTests : GameTest
     }
 
     [Fact]
-    public void TheLockOnSlingSendsItsSeedAtTheTargetAndBreaksAVase()
+    public void HoldingTheLockKeyLocksTheNearestEnemyAheadWhomTheZSlingsSeedHitsThroughAVase()
     {
         ZSling sling = null;
         GameObject vase = null;
+        Enemy_Blocker near = null, far = null;
         PlayLevel(() =>
         {
             GameObject g = Level.Child(level.player, "ZSling");
@@ -277,16 +293,78 @@ public class WeaponTests : GameTest
             sling.a1 = g.AddComponent<AudioSource>();
             sling.fakeBullet = Level.Child(g, "Stone");
             sling.seed = SeedPrefab();
-            vase = Vase(V(4, 1, 4));
+            vase = Vase(V(1.5f, 1, 3));
+            near = Blocker(V(3, 1, 6));
+            far = Blocker(V(0, 1, 10));
+            Blocker(V(0, 1, -2));
         });
-        Inv.SetAmmo(2);
+        Animator anim = sling.GetComponent<Animator>();
+        Host.Press(Keys.numpad4Key);
+        Host.Frame();
+        Assert.True(level.control.zLocked && level.perspectives.isZlock && anim.GetBool("isReady"));
+        Press(Keys.numpad5Key);
+        Assert.False(anim.GetBool("isFire"));
 
-        sling.Shoot(vase);
+        Inv.SetAmmo(2);
+        Press(Keys.numpad5Key);
+        Assert.True(anim.GetBool("isFire"));
         sling.SendMessage("Fire");
         Host.Frame(8);
         Assert.True(vase == null);
         Assert.NotNull(Object.FindObjectOfType<Item>());
-        Assert.Equal(1, Inv.GetAmmo());
+        Assert.Equal((1, 7, 8), (Inv.GetAmmo(), Hp(near), Hp(far)));
+        Host.Release(Keys.numpad4Key);
+        Host.Frame();
+        Assert.False(level.control.zLocked || level.perspectives.isZlock);
+    }
+
+    [Fact]
+    public void TheActionKeyPicksUpTheNearestVaseWhichBreaksWhereItIsThrown()
+    {
+        GameObject vase = null;
+        PlayLevel(() =>
+        {
+            vase = Vase(V(0, 1, 1.2f));
+            Vase(V(-1.4f, 1, 0));
+            Box(Obj("Wall", V(0, 2.5f, 7)), 2f, false);
+            level.actions.bombPrefab = BombPrefab().gameObject;
+        });
+        Inv.SetBombs(1);
+        Press(Keys.numpad2Key);
+        Assert.Same(vase, level.actions.itemInHands);
+        Press(Keys.numpad7Key);
+        Assert.Equal(1, Inv.GetBombs());
+        MovePlayer(level, V(0, 1, 2));
+        Assert.Equal(V(0, 2.5f, 2), vase.transform.position);
+
+        Press(Keys.numpad2Key);
+        Host.Run(0.4f);
+        Assert.True(vase == null);
+        Assert.True(Object.FindObjectOfType<Item>().transform.position.z > 5f);
+        Assert.Null(level.actions.itemInHands);
+    }
+
+    [Fact]
+    public void TheBombKeyPutsALitBombFromTheBagInTheHandsWhoseThrowBlastsAnEnemy()
+    {
+        Enemy_Blocker enemy = null;
+        PlayLevel(() =>
+        {
+            level.actions.bombPrefab = BombPrefab().gameObject;
+            enemy = Blocker(V(0, 1.5f, 15));
+        });
+        Press(Keys.numpad7Key);
+        Assert.Null(level.actions.itemInHands);
+
+        Inv.SetBombs(2);
+        Press(Keys.numpad7Key);
+        Assert.Equal(1, Inv.GetBombs());
+        Bomb bomb = level.actions.itemInHands.GetComponent<Bomb>();
+        Host.Run(1f);
+        Press(Keys.numpad2Key);
+        Host.Run(1.6f);
+        Assert.True(bomb.blast.activeSelf);
+        Assert.Equal(5, Hp(enemy));
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.InputSystem;
 using Xunit;
 
 public class WorldTests : GameTest
@@ -332,6 +333,37 @@ public class WorldTests : GameTest
         MovePlayer(level, At(50.2f));
         Assert.True(backward.inBackwardTrigger);
         Assert.False(forward.inForwardTrigger);
+    }
+
+    [Fact]
+    public void TheRightStickTurnsTheCameraTheLeftAndWWalkItsWayAndTheSwordKeySwingsWhenNotBusy()
+    {
+        World(() => level.player.AddComponent<Animator>());
+        Gamepad pad = Host.ConnectGamepad();
+        level.cam.SetLookSense(2f);
+        Host.Stick(pad.rightStick, 1, 0);
+        Host.Run(0.5f);
+        Host.Stick(pad.rightStick, 0, 0);
+        Near(At(-5, 3), level.cam.transform.position);
+
+        Host.Stick(pad.leftStick, 0, 1);
+        Host.Run(1f);
+        Host.Stick(pad.leftStick, 0, 0);
+        Near(At(5), PlayerAt);
+        Near(Vector3.right, level.player.transform.forward);
+
+        Animator anim = level.player.GetComponent<Animator>();
+        level.control.SetBusy(true);
+        Host.Press(Keyboard.current.wKey);
+        Host.Press(Keyboard.current.numpad1Key);
+        Host.Run(0.2f);
+        Near(At(5), PlayerAt);
+        Assert.False(anim.GetBool("swordChop"));
+        level.control.SetBusy(false);
+        Host.Press(Keyboard.current.numpad1Key);
+        Host.Run(0.2f);
+        Near(At(6), PlayerAt);
+        Assert.True(anim.GetBool("swordChop"));
     }
 
     [Fact]
