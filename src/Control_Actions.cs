@@ -79,11 +79,11 @@ public class Control_Actions : MonoBehaviour
         }
     }
 
-    // Held above the player, moving with them.
+    // Held above the player, moving with them and not by physics.
     private void Hold(GameObject item)
     {
         itemInHands = item;
-        item.GetComponent<Rigidbody>().velocity = Vector3.zero;
+        item.GetComponent<Rigidbody>().isKinematic = true;
         item.transform.SetParent(transform);
         item.transform.localPosition = Vector3.up * holdHeight;
     }
@@ -93,6 +93,7 @@ public class Control_Actions : MonoBehaviour
         GameObject item = itemInHands;
         itemInHands = null;
         item.transform.SetParent(null);
+        item.GetComponent<Rigidbody>().isKinematic = false;
         item.GetComponent<Rigidbody>().velocity = transform.forward * throwSpeed;
         if (item.GetComponent<BreakWhenThrown>())
         {

@@ -73,7 +73,7 @@ public class Control_Player : MonoBehaviour
         onGround = controller.isGrounded;
 
         // The chop animation starts from this trigger; its events then run Sword.
-        if (!busy && !camPer.isFirstPerson && (keyboard.numpad1Key.wasPressedThisFrame || (gamepad != null && gamepad.buttonEast.wasPressedThisFrame)))
+        if ((keyboard.numpad1Key.wasPressedThisFrame || (gamepad != null && gamepad.buttonEast.wasPressedThisFrame)) && !busy && !camPer.isFirstPerson)
         {
             anim.SetTrigger("swordChop");
         }

@@ -89,11 +89,13 @@ namespace UnityEngine
 
     public enum ForceMode { Force, Impulse }
 
-    /// <summary>No gravity: velocity moves the object each physics step along the axes left free.</summary>
+    /// <summary>No gravity: velocity moves the object each physics step along the axes left free,
+    /// unless it is kinematic.</summary>
     public class Rigidbody : Component
     {
         public Vector3 velocity, angularVelocity;
         public RigidbodyConstraints constraints;
+        public bool isKinematic;
         internal bool movedThisStep;
 
         internal override void EngineClone() => velocity = angularVelocity = Vector3.zero;
@@ -120,7 +122,7 @@ namespace UnityEngine
 
         internal void Integrate(float dt)
         {
-            if (!movedThisStep) transform.position += Free(velocity) * dt;
+            if (!movedThisStep && !isKinematic) transform.position += Free(velocity) * dt;
             movedThisStep = false;
         }
     }
