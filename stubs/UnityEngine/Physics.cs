@@ -246,8 +246,7 @@ namespace UnityEngine
         }
 
         /// <summary>Only a collider that moves with a body, its own or one above it, meets others.</summary>
-        static bool Moves(Collider c) => c is CharacterController || c.GetComponentInParent<Rigidbody>() != null
-                                         || c.GetComponentInParent<CharacterController>() != null;
+        static bool Moves(Collider c) => c.GetComponentInParent<Rigidbody>() != null || c.GetComponentInParent<CharacterController>() != null;
 
         internal static void Clear() => touching.Clear();
         internal static void Forget(Collider c) => touching.RemoveWhere(p => p.Item1 == c || p.Item2 == c);
