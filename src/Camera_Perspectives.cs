@@ -49,19 +49,24 @@ public class Camera_Perspectives : MonoBehaviour
             transform.position = player.position + Vector3.up * eyeHeight;
             transform.rotation = view;
         }
-        else if (camRot.enabled && sling != null && !sling.gameObject.activeSelf && !isZlock && ShotPressed())
+        else if (camRot.enabled && sling != null && !sling.gameObject.activeSelf && !isZlock && (SingleShotPressed() || TripleShotPressed()))
         {
             StartFirst();
         }
     }
 
-    // The keys that Slingshot fires with.
-    private static bool ShotPressed()
+    // The keys that Slingshot fires a single shot with; Control_Zlock fires the ZSling with them too.
+    public static bool SingleShotPressed()
     {
-        Keyboard keyboard = Keyboard.current;
         Gamepad gamepad = Gamepad.current;
-        return keyboard.numpad5Key.wasPressedThisFrame || keyboard.numpad6Key.wasPressedThisFrame
-            || (gamepad != null && (gamepad.dpad.right.wasPressedThisFrame || gamepad.dpad.down.wasPressedThisFrame || gamepad.rightTrigger.wasPressedThisFrame));
+        return Keyboard.current.numpad5Key.wasPressedThisFrame || (gamepad != null && (gamepad.dpad.right.wasPressedThisFrame || gamepad.rightTrigger.wasPressedThisFrame));
+    }
+
+    // The keys that Slingshot fires a triple shot with.
+    public static bool TripleShotPressed()
+    {
+        Gamepad gamepad = Gamepad.current;
+        return Keyboard.current.numpad6Key.wasPressedThisFrame || (gamepad != null && gamepad.dpad.down.wasPressedThisFrame);
     }
 
     public float GetSensitivity()
@@ -87,7 +92,6 @@ public class Camera_Perspectives : MonoBehaviour
     public void StartThird()
     {
         isFirstPerson = false;
-        Slingshot sling = GetComponentInChildren<Slingshot>();
         if (sling != null)
         {
             sling.gameObject.SetActive(false);

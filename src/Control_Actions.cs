@@ -93,8 +93,9 @@ public class Control_Actions : MonoBehaviour
         GameObject item = itemInHands;
         itemInHands = null;
         item.transform.SetParent(null);
-        item.GetComponent<Rigidbody>().isKinematic = false;
-        item.GetComponent<Rigidbody>().velocity = transform.forward * throwSpeed;
+        Rigidbody body = item.GetComponent<Rigidbody>();
+        body.isKinematic = false;
+        body.velocity = transform.forward * throwSpeed;
         if (item.GetComponent<BreakWhenThrown>())
         {
             item.GetComponent<BreakWhenThrown>().thrown = true;

@@ -50,8 +50,8 @@ public class Control_Zlock : MonoBehaviour
         }
 
         // Slingshot's rules: one seed for a single shot, the upgrade and three seeds for a triple.
-        bool single = keyboard.numpad5Key.wasPressedThisFrame || (gamepad != null && (gamepad.dpad.right.wasPressedThisFrame || gamepad.rightTrigger.wasPressedThisFrame));
-        bool triple = keyboard.numpad6Key.wasPressedThisFrame || (gamepad != null && gamepad.dpad.down.wasPressedThisFrame);
+        bool single = Camera_Perspectives.SingleShotPressed();
+        bool triple = Camera_Perspectives.TripleShotPressed();
         if (single && inv.GetAmmo() > 0 || triple && inv.CheckTriple() && inv.GetAmmo() > 2)
         {
             zSling.tOn = !single;
