@@ -98,9 +98,10 @@ public class GameMaster : MonoBehaviour
         AssignEnemySlots();
         AssignLockSlots();
         // Reallocated on every StartGM, so defeats and opened locks since the last save are
-        // dropped. Indexes follow the order of the enemies and Locks arrays.
-        curDefeats = new bool[enemies.Length];
-        curLocks = new bool[Locks.Length];
+        // dropped; after a checkpoint reload they start as saved. Indexes follow the order of the
+        // enemies and Locks arrays.
+        curDefeats = DidReset() ? (bool[])savedDefeats.Clone() : new bool[enemies.Length];
+        curLocks = DidReset() ? (bool[])savedLocks.Clone() : new bool[Locks.Length];
 
         // With no player in the scene, inv and pEnt stay unset and SaveCheckpoint cannot run.
         if(FindObjectOfType<Control_Player>()) // finds player and inventory if exists
@@ -296,7 +297,6 @@ public class GameMaster : MonoBehaviour
                 if (savedDefeats[i])
                 {
                     Destroy(enemies[i].gameObject);
-                    curDefeats[i] = true;
                 }
             }
         }
@@ -309,7 +309,6 @@ public class GameMaster : MonoBehaviour
             if (savedLocks[i])
             {
                 Locks[i].ForceOpen();
-                curLocks[i] = true;
             }
         }
 

@@ -49,8 +49,10 @@ public class ProgressTests : GameTest
     {
         Enemy_Blocker[] foes = null;
         Locked[] locks = null;
-        Start(() =>
+        Huts(1, hut =>
         {
+            // An objective hut built after the player runs StartGM after the player's Start.
+            hut[0].transform.position = new Vector3(0, 1, -30);
             foes = new[] { Foe("Foe0"), Foe("Foe1") };
             locks = new[] { Trigger<Locked>("Lock0", new Vector3(-10, 1, 0)), Trigger<Locked>("Lock1", new Vector3(0, 1, 10)) };
             locks[0].keyDisplay = locks[1].keyDisplay = Obj("KeyDisplay");
