@@ -10,8 +10,8 @@ public class CanvasFacer : MonoBehaviour
 
   void Update()
   {
-    // Points the canvas's forward axis at the camera each frame so it stays turned toward the
+    // Points the canvas's forward axis away from the camera each frame, so its front faces the
     // view.
-    transform.LookAt(Cam);
+    transform.LookAt(2 * transform.position - Cam.position);
   }
 }

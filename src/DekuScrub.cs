@@ -131,7 +131,7 @@ public class DekuScrub : Entity_Enemy {
             } else if (hit.transform.gameObject.layer ==
             LayerMask.NameToLayer("Obstacle")) {
               agent.velocity = Vector3.zero;
-              if (!agent.pathPending && !anim.GetCurrentAnimatorStateInfo(0)
+              if (!agent.pathPending && !waiting && !anim.GetCurrentAnimatorStateInfo(0)
                                          .IsTag("1")) {
                 StartCoroutine(GotoNextPoint());
               }
@@ -206,8 +206,8 @@ public class DekuScrub : Entity_Enemy {
     // Needs at least one patrol point; an empty array throws here.
     agent.SetDestination(points[destPoint].position);
     waitingCD = false;
-    // Setting this again means the next DekuPatrolAtk call starts another cooldown.
-    hasAttacked = true;
+    // Cleared, so only the next attack starts another cooldown.
+    hasAttacked = false;
   }
 
   void FaceTarget() {
@@ -257,6 +257,8 @@ public class DekuScrub : Entity_Enemy {
   public void EndFlinch() {
     isflinching = false;
     PlotEscape();
+    // Only a cooldown ends an escape, so one starts here as after an attack.
+    if (!waitingCD) StartCoroutine(AttackCooldown());
   }
 
   public void Bombed(int i) {

@@ -230,14 +230,14 @@ public class FloorButton : MonoBehaviour
             buttonDown = false;
         }
         yield return new WaitForSeconds(time);
-        // Only the player starts a trial. Only the box opens the door directly.
+        // Only the player starts a trial, on a time-trial button. Only the box opens the door directly.
         if (playerInPlace && buttonEngaged) {
             audio.PlayOneShot(buttonPressed, 1);
             buttonDown = true;
             anim.SetBool("buttonDown", true);
             playerInPlace = false;
             player.GetComponent<CharacterController>().enabled = true;
-            if (playerInTrigger)
+            if (playerInTrigger && isTimeTrial)
             {
                 StartTrial();
             }

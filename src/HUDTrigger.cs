@@ -135,7 +135,7 @@ public class HUDTrigger : MonoBehaviour
         // should summon airship?
         if (SummonAirship)
         {
-            Airship = FindObjectOfType<AirshipPassthrough>().GetComponent<Animator>();
+            Airship = FindObjectOfType<AirshipPassthrough>()?.GetComponent<Animator>();
 
             if (Airship == null)
             {

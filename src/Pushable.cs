@@ -140,10 +140,8 @@ public class Pushable : MonoBehaviour
                     if (keyboard.wKey.isPressed || gamepad.leftStick.y.ReadValue() > 0.9 && (inRightTrigger == true || inLeftTrigger == true || inForwardTrigger == true || inBackTrigger == true))
                     {
                         player.GetComponent<CharacterController>().Move(localDirection * Time.deltaTime * pushSpeed);
-                        // Translate is in the block's local space, while the direction comes from
-                        // the player's world forward; the two match only when the block is
-                        // unrotated.
-                        pushableObject.transform.Translate(localDirection * Time.deltaTime * pushSpeed);
+                        // The direction is the player's world forward, so the block moves in world space.
+                        pushableObject.transform.Translate(localDirection * Time.deltaTime * pushSpeed, Space.World);
                         canEnd = true;
                     }
                     else
@@ -165,8 +163,8 @@ public class Pushable : MonoBehaviour
                             pushSound.Play();
                     }
 
-                    // Any stick value under 0.9 stops the sound, including the dead zone.
-                    if (keyboard.wKey.wasReleasedThisFrame || gamepad.leftStick.y.ReadValue() < 0.9)
+                    // Any stick value under 0.9 stops the sound while W is up, including the dead zone.
+                    if (keyboard.wKey.wasReleasedThisFrame || !keyboard.wKey.isPressed && gamepad.leftStick.y.ReadValue() < 0.9)
                     {
                         pushSound.Stop();
                     }
@@ -218,7 +216,7 @@ public class Pushable : MonoBehaviour
                     if (keyboard.wKey.isPressed)
                     {
                         player.GetComponent<CharacterController>().Move(localDirection * Time.deltaTime * pushSpeed);
-                        pushableObject.transform.Translate(localDirection * Time.deltaTime * pushSpeed);
+                        pushableObject.transform.Translate(localDirection * Time.deltaTime * pushSpeed, Space.World);
                     }
                     else
                     {

@@ -26,34 +26,19 @@ public class RefillPlatform : MonoBehaviour
 
         if (other.gameObject.name == "PlayerBody" && conIn.GetAmmo() < conIn.maxSeeds) //if seed amount is below maximum refill to maximum
             {
-            // Seeds refill only when within 5 of the maximum, or when the maximum is exactly 20.
-            // With a maximum of 30 and 10 left, the count stays at 10.
-            if (conIn.GetAmmo() >= conIn.maxSeeds - 5)
-            {
-                conIn.SetAmmo(conIn.maxSeeds);
-            }
-            else if (conIn.maxSeeds == 20)
-            {
-                conIn.SetAmmo(20);
-            }
+            conIn.SetAmmo(conIn.maxSeeds);
         }
 
         if (other.gameObject.name == "PlayerBody" && conIn.GetBombs() < conIn.maxBombs) //if bomb amount is below maximum refill to maximum
         {
-            // Bombs follow the same rule with a margin of 4 and a special case for a maximum of 8.
-            if (conIn.GetBombs() >= conIn.maxBombs - 4)
-            {
-                conIn.SetBombs(conIn.maxBombs);
-            }
-            else if (conIn.maxBombs == 8)
-            {
-                conIn.SetBombs(8);
-            }
+            conIn.SetBombs(conIn.maxBombs);
         }
-        // PlayClipAtPoint outlives this object, which is destroyed next. Both lines run for any
-        // collider that enters, not only the player.
-        AudioSource.PlayClipAtPoint(refillSound, transform.position);
-        Destroy(gameObject);
+        // PlayClipAtPoint outlives this object, which is destroyed next. Only the player uses it up.
+        if (other.gameObject.name == "PlayerBody")
+        {
+            AudioSource.PlayClipAtPoint(refillSound, transform.position);
+            Destroy(gameObject);
+        }
                 
     }
 

@@ -53,7 +53,9 @@ public class STOP : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // stop is only recomputed while pushing from a trigger; otherwise it keeps its last value.
+        // stop is recomputed every frame: true only while pushing from a trigger with an obstacle
+        // before one of the rays, so a stop from an earlier push does not end the next one.
+        stop = false;
         if ((forwardTrigger.GetComponent<RotateToFace>().inThisTrigger == true || rightTrigger.GetComponent<RotateToFace>().inThisTrigger == true || backTrigger.GetComponent<RotateToFace>().inThisTrigger == true || leftTrigger.GetComponent<RotateToFace>().inThisTrigger == true) && ActionButton.isPushing)
         {
             if (forwardTrigger.GetComponent<RotateToFace>().inThisTrigger == true)
@@ -85,8 +87,7 @@ public class STOP : MonoBehaviour
             Debug.DrawRay(rayOrigin2.transform.position, rayOrigin2.transform.forward, Color.red, 0.1f); // top right
             Debug.DrawRay(rayOrigin3.transform.position, rayOrigin3.transform.forward, Color.red, 0.1f); // bottom right
 
-            // The rays are checked in order; if an earlier ray hits something that is not an
-            // obstacle, the later rays are skipped and stop keeps its previous value.
+            // Each ray is checked; stop is set when any of them hits an obstacle.
             if (Physics.Raycast(rayOrigin.transform.position, rayOrigin.transform.forward, out RaycastHit hitInfo, rayLength))
             {
                 // Enemies and vases are found through parents so hits on child colliders still
@@ -97,7 +98,7 @@ public class STOP : MonoBehaviour
                     stop = true;
                 }
             }
-            else if (Physics.Raycast(rayOrigin2.transform.position, rayOrigin2.transform.forward, out RaycastHit hitInfo2, rayLength))
+            if (Physics.Raycast(rayOrigin2.transform.position, rayOrigin2.transform.forward, out RaycastHit hitInfo2, rayLength))
             {
                 if (hitInfo2.collider.gameObject.GetComponent<MeWall>() || hitInfo2.collider.gameObject.GetComponentInParent<Entity_Enemy>() || hitInfo2.collider.gameObject.GetComponentInParent<VaseContain>())
                 {
@@ -105,18 +106,13 @@ public class STOP : MonoBehaviour
                     stop = true;
                 }
             }
-            else if (Physics.Raycast(rayOrigin3.transform.position, rayOrigin3.transform.forward, out RaycastHit hitInfo3, rayLength))
+            if (Physics.Raycast(rayOrigin3.transform.position, rayOrigin3.transform.forward, out RaycastHit hitInfo3, rayLength))
             {
                 if (hitInfo3.collider.gameObject.GetComponent<MeWall>() || hitInfo3.collider.gameObject.GetComponentInParent<Entity_Enemy>() || hitInfo3.collider.gameObject.GetComponentInParent<VaseContain>())
                 {
                     Debug.Log("Stop!");
                     stop = true;
                 }
-            }
-            else
-            {
-                // stop clears only when none of the three rays hits anything.
-                stop = false;
             }
         }
     }

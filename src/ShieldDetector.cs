@@ -31,16 +31,13 @@ public class ShieldDetector : MonoBehaviour
     }
 
     /// <summary>
-    /// Blocked is cleared only if CheckBlock is true at the moment of exit.
+    /// Blocked is cleared when the shield leaves, raised or not.
     /// </summary>
     private void OnTriggerExit(Collider other)
     {
         if (other.GetComponent<Shield>())
         {
-            if (other.GetComponentInParent<Control_Shield>().CheckBlock())
-            {
-                cntl.Blocked(false);
-            }
+            cntl.Blocked(false);
         }
     }
 }

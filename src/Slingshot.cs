@@ -83,7 +83,7 @@ public class Slingshot : MonoBehaviour
             } else {
                 Cooldown();
             }
-             if ( keyboard.numpad5Key.wasReleasedThisFrame && anim.GetBool("isReady") || keyboard.numpad6Key.wasReleasedThisFrame && anim.GetBool("isReady") && inv.CheckTriple() ) {
+             if ( !onCooldown && (keyboard.numpad5Key.wasReleasedThisFrame && anim.GetBool("isReady") && inv.GetAmmo() > 0 || keyboard.numpad6Key.wasReleasedThisFrame && anim.GetBool("isReady") && inv.GetAmmo() > 2 && inv.CheckTriple()) ) {
                 anim.SetBool("isFire", true);
             }
 
@@ -117,11 +117,10 @@ public class Slingshot : MonoBehaviour
         coolCount = coolMax;
         FakeBullet.SetActive(false);
         anim.SetBool("isFire", false);
-        Camera.main.ViewportPointToRay(new Vector3(0.5f, 0.5f, 0));
+        Ray centre = Camera.main.ViewportPointToRay(new Vector3(0.5f, 0.5f, 0));
         RaycastHit hit;
-        // If the ray hits nothing, hit.point stays at the origin and the seed aims toward world
-        // origin.
-        Physics.Raycast(Camera.main.ViewportPointToRay(new Vector3(0.5f, 0.5f, 0)), out hit);
+        // If the ray hits nothing, such as the sky, the seed aims at a far point along it.
+        if (!Physics.Raycast(centre, out hit)) hit.point = centre.GetPoint(1000f);
         Transform firepoint = FakeBullet.transform;
         // Spawned at the camera so the shot lines up with the crosshair.
         GameObject b = Instantiate(seed, cam.transform.position, cam.transform.rotation);

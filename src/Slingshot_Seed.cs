@@ -30,8 +30,9 @@ public class Slingshot_Seed : MonoBehaviour
     }
 
     /// <summary>
-    /// With t set, two extra seeds are spawned, their aim shifted by 0.01 on x and z and
-    /// renormalised, each called with t false so they don't split again.
+    /// With t set, two extra seeds are spawned, their aim shifted to either side by 0.01 of its
+    /// flat length, across the aim, and renormalised, each called with t false so they don't
+    /// split again.
     /// </summary>
     public void BulletInfo(Vector3 v, int d, bool t) {
         Vector3 aim = v;
@@ -41,13 +42,13 @@ public class Slingshot_Seed : MonoBehaviour
         if ( t ) {
             Vector3 leftAim = v;
             Vector3 rightAim = v;
-            leftAim.x = v.x - 0.01f;
-            leftAim.z = v.z - 0.01f;
+            leftAim.x = v.x - 0.01f * v.z;
+            leftAim.z = v.z + 0.01f * v.x;
             leftAim.Normalize();
             GameObject leftBullet = Instantiate(seed, transform.position, transform.rotation);
             leftBullet.GetComponent<Slingshot_Seed>().BulletInfo(leftAim, damage, false);
-            rightAim.x = v.x + 0.01f;
-            rightAim.z = v.z + 0.01f;
+            rightAim.x = v.x + 0.01f * v.z;
+            rightAim.z = v.z - 0.01f * v.x;
             rightAim.Normalize();
             GameObject rightBullet = Instantiate(seed, transform.position, transform.rotation);
             rightBullet.GetComponent<Slingshot_Seed>().BulletInfo(rightAim, damage, false);

@@ -113,7 +113,7 @@ public class Sword : MonoBehaviour
         // Hitting a blocker shield ends this swing's damage window at once.
         if ( other.GetComponent<BlockerShield>() ) {
             col.enabled = false;
-        } else if ( other.GetComponent<IgnoreCollision>() == false && other.gameObject.GetComponentInParent<DekuScrub>() == false ) {
+        } else if ( other.GetComponent<IgnoreCollision>() == false && other.gameObject.GetComponentInParent<DekuScrub>() == false && other.GetComponent<BreakWhenThrown>() == false ) {
             
             // Checks the collider itself first, then its parents, so child hitboxes count as the
             // same enemy.

@@ -8,8 +8,7 @@ public class TurretWall : MonoBehaviour
     }
 
     /// <summary>
-    /// Counts projectile-layer trigger hits; the wall is destroyed when the count reaches exactly
-    /// 2.
+    /// Counts projectile-layer trigger hits; the wall is destroyed once the count reaches 2.
     /// </summary>
     public int count = 0;
     public void OnTriggerEnter(Collider other)
@@ -22,9 +21,8 @@ public class TurretWall : MonoBehaviour
 
     void Update()
     {
-        // An equality test; if two hits arrive before Update, count can pass 2 and the wall is
-        // never destroyed.
-        if(count == 2)
+        // At least 2, so hits that arrive together before Update still destroy the wall.
+        if(count >= 2)
         {
             Destroy(gameObject);
         }

@@ -107,6 +107,41 @@ public class EnemyTests : GameTest
     }
 
     [Fact]
+    public void AScrubThatSeesThePlayerThroughAWallWaitsOutEachPatrolPoint()
+    {
+        DekuScrub deku = null;
+        Play("Woods", () =>
+        {
+            deku = Deku(new Vector3(0, 1, 30), new Vector3(5, 1, 30));
+            deku.points = new[] { deku.points[0], Obj("Point", new Vector3(-5, 1, 30)).transform };
+            Box(Obj("Wall", new Vector3(0, 1, 25)), 2f, false).gameObject.layer = LayerMask.NameToLayer("Obstacle");
+        });
+        MovePlayer(level, new Vector3(0, 1, 20));
+        Host.Run(4.5f);
+        NavMeshAgent agent = deku.GetComponent<NavMeshAgent>();
+        Vector3 heading = agent.destination;
+        Host.Frame();
+        Assert.Equal(new Vector3(5, 1, 30), heading);
+        Assert.Equal(heading, agent.destination);
+    }
+
+    [Fact]
+    public void AfterItsAttackAScrubRunsFromAHitForOneCooldownThenPatrolsAgain()
+    {
+        DekuScrub deku = null;
+        Play("Woods", () => deku = Deku(new Vector3(0, 1, 30), new Vector3(5, 1, 30)));
+        MovePlayer(level, new Vector3(0, 1, 22));
+        Assert.True(deku.anim.GetBool("isAttacking"));
+        MovePlayer(level, new Vector3(0, 1, -30));
+        Host.Run(4.5f);
+        deku.SendMessage("EndFlinch");
+        Host.Run(2.5f);
+        Assert.True(deku.RunAway);
+        Host.Run(1f);
+        Assert.False(deku.RunAway);
+    }
+
+    [Fact]
     public void RaisedShieldStopsTheShotAndPlaysItsSound()
     {
         DekuScrub deku = null;
@@ -131,6 +166,11 @@ public class EnemyTests : GameTest
         Assert.Equal(12, level.entity.myStats.curHearts);
         Assert.True(sound.isPlaying);
         Assert.Null(Object.FindObjectOfType<ProjectileMovement>());
+
+        Host.Release(Keyboard.current.numpad3Key);
+        Host.Frame();
+        MovePlayer(level, new Vector3(0, 1, -20), 2);
+        Assert.False(deku.isBlocked);
     }
 
     [Fact]

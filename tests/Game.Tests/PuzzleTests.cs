@@ -150,6 +150,11 @@ public class PuzzleTests : GameTest
         Assert.False(music[2].isPlaying);
         Assert.True(music[3].isPlaying);
         Assert.False(doorAnim.GetBool("targetHit"));
+
+        button.isTimeTrial = false;
+        Host.Run(4.5f);
+        Assert.True(button.GetComponent<Animator>().GetBool("buttonDown"));
+        Assert.False(button.trialActive || music[0].isPlaying);
     }
 
     [Fact]
@@ -181,9 +186,9 @@ public class PuzzleTests : GameTest
     }
 
     [Fact]
-    public void PlayerAtASideStartsAPushThatLeavingEnds()
+    public void PlayerAtASideOfATurnedBlockStartsAPushThatLeavingEnds()
     {
-        Pushable box = PushLevel(new Vector3(3, 1, 0), () => { });
+        Pushable box = PushLevel(new Vector3(3, 1, 0), () => Object.FindObjectOfType<Pushable>().transform.rotation = Quaternion.Euler(0, 90, 0));
         Assert.True(level.actions.isPushing);
         Assert.True(box.isActivated);
         Host.Run(1f);
@@ -205,13 +210,24 @@ public class PuzzleTests : GameTest
     }
 
     [Fact]
-    public void WallAheadStopsThePushFromThatSide()
+    public void WallAheadStopsThePushFromThatSideThenAnotherSidePushesToALowWallBehindACrate()
     {
-        Pushable box = PushLevel(new Vector3(3, 1, 0), () => Box(Obj("Wall", new Vector3(9, 1, 0)), 1f, false).gameObject.AddComponent<MeWall>());
+        Pushable box = PushLevel(new Vector3(3, 1, 0), () =>
+        {
+            Box(Obj("Wall", new Vector3(9, 1, 0)), 1f, false).gameObject.AddComponent<MeWall>();
+            BoxCollider low = Box(Obj("LowWall", new Vector3(6, 1.15f, 5)), 1f, false);
+            low.size = new Vector3(1, 0.4f, 1);
+            low.gameObject.AddComponent<MeWall>();
+            Box(Obj("Crate", new Vector3(6, 0.7f, 4.4f)), 1f, false).size = new Vector3(1, 0.2f, 0.1f);
+        });
         Host.Run(2f);
         Assert.False(level.actions.isPushing);
         Assert.False(box.isActivated);
         Assert.Equal(5.9f, box.transform.position.x, 0.2f);
+
+        MovePlayer(level, box.transform.position + new Vector3(0, 0, -1.2f));
+        Host.Run(0.8f);
+        Assert.Equal(1.9f, box.transform.position.z, 0.2f);
     }
 
     /// <summary>A ledge (a PushMe block when pushMe) that the player walks into with W held, or the stick forward.</summary>

@@ -112,6 +112,7 @@ public class WeaponTests : GameTest
             bombs = Thing<BombPickup>("Bombs", V(8, 1, 0));
             heart = Thing<Health_Pickup>("Heart", V(12, 1, 0));
             refill = Thing<RefillPlatform>("Refill", V(16, 0.45f, 0));
+            Thing<Rigidbody>("Crate", V(16, 0.45f, 0), false);
         });
         level.entity.Damaged(4);
         To(ammo);
@@ -280,6 +281,25 @@ public class WeaponTests : GameTest
     }
 
     [Fact]
+    public void WithoutAGamepadTheShotKeyFiresOnlyWithASeedWhichFliesAlongTheViewWhenItAimsAtTheSky()
+    {
+        Slingshot sling = null;
+        PlayLevel(() => (sling = Sling()).gameObject.SetActive(false));
+        Animator anim = sling.GetComponent<Animator>();
+        Press(Keys.numpad5Key);
+        Host.Frame();
+        Assert.True(anim.GetBool("isReady"));
+        Assert.False(anim.GetBool("isFire"));
+
+        Inv.SetAmmo(1);
+        Press(Keys.numpad5Key);
+        Assert.True(anim.GetBool("isFire"));
+        sling.SendMessage("Fire");
+        Vector3 flight = Object.FindObjectOfType<Slingshot_Seed>().GetComponent<Rigidbody>().velocity;
+        Assert.True(Vector3.Dot(flight.normalized, level.cam.transform.forward) > 0.99f);
+    }
+
+    [Fact]
     public void HoldingTheLockKeyLocksTheNearestEnemyAheadWhomTheZSlingsSeedHitsThroughAVase()
     {
         ZSling sling = null;
@@ -370,13 +390,15 @@ public class WeaponTests : GameTest
     [Fact]
     public void ASwordSwingHitsTheEnemyAndTheComboKeepsThePlayerBusy()
     {
-        PlaySword();
+        GameObject vase = null;
+        PlaySword(() => vase = Vase(V(0.9f, 1.5f, 1.2f)));
 
         Swing("Start_Swing");
         Assert.True(level.control.busy);
         Swing("isDangerOn");
         Host.Frame(3);
         Assert.Equal(6, Hp(enemy));
+        Assert.True(vase == null);
         Assert.Contains(level.control.a1.clip, Host.SoundsPlayed);
         Press(Keys.numpad1Key);
         Swing("End_SwingOne");

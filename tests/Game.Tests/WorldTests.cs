@@ -401,7 +401,7 @@ public class WorldTests : GameTest
         });
         MovePlayer(level, At(7, 1, 3), 100);
         Vector3 cam = level.cam.transform.position, away = text.transform.position - cam;
-        Near((cam - canvas.transform.position).normalized, canvas.transform.forward);
+        Near((canvas.transform.position - cam).normalized, canvas.transform.forward);
         Near(At(7, 50, 3), map.transform.position);
         Near(At(away.x, 0, away.z).normalized, text.transform.forward);
         Near(Vector3.right, rotator.transform.forward);
