@@ -2,20 +2,20 @@ using UnityEngine;
 
 public class AirshipPassthrough : MonoBehaviour
 {
-    HUDTrigger Boss;
+    HUDTrigger hudTrigger;
 
     /// <summary>
-    /// Must run before EndLevel, or Boss is null. HUDTrigger calls it right after starting the
+    /// Must run before EndLevel, or hudTrigger is null. HUDTrigger calls it right after starting the
     /// airship animation.
     /// </summary>
-    public void SetEndLevel(HUDTrigger hudTrigger)
+    public void SetEndLevel(HUDTrigger trigger)
     {
-        Boss = hudTrigger;
+        hudTrigger = trigger;
     }
 
     // Summoned Airship calls this function at the end of animation
     public void EndLevel()
     {
-        Boss.LoadNextLevel();
+        hudTrigger.LoadNextLevel();
     }
 }

@@ -83,7 +83,7 @@ public class DekuScrub : Entity_Enemy {
     }
 
     DekuHideCntl();
-    HUDUpdater();
+    UpdateDamageImmunity();
 
     // States tagged "1" pin the agent in place so it cannot slide while that animation plays.
     if (anim.GetCurrentAnimatorStateInfo(0).IsTag("1")) {
@@ -163,7 +163,7 @@ public class DekuScrub : Entity_Enemy {
     }
   }
 
-  void HUDUpdater() {
+  void UpdateDamageImmunity() {
     if (myStats.timedInvincible) {
       noSworddmg = true;
       noSlingshotdmg = true;
@@ -221,15 +221,15 @@ public class DekuScrub : Entity_Enemy {
   }
   public void Attack() {
     dekuAudio.Play();
-    GameObject newPrefab =
+    GameObject shot =
      Instantiate(projectile, shootPosition.position,
         gameObject.transform.rotation) as GameObject;
-    newPrefab.GetComponent<ProjectileMovement>().SetTrajectory(chaseTarget
+    shot.GetComponent<ProjectileMovement>().SetTrajectory(chaseTarget
         .transform);
     // Every shot is followed by a move to a random nearby spot.
     PlotEscape();
     // The projectile is removed after 3 seconds even if it has hit nothing.
-    Destroy(newPrefab, 3);
+    Destroy(shot, 3);
   }
 
   void PlotEscape() {
@@ -323,8 +323,8 @@ public class DekuScrub : Entity_Enemy {
     Vector3 directionToPlayer = other.transform.position - transform.position;
     float distanceToPlayer = Vector3.Distance(other.transform.position,
                                                transform.position);
-    RaycastHit ray;
-    if (!Physics.Raycast(shootPosition.position, directionToPlayer, out ray,
+    RaycastHit obstacleHit;
+    if (!Physics.Raycast(shootPosition.position, directionToPlayer, out obstacleHit,
                           distanceToPlayer, obstacles)) {
       return true;
     }

@@ -15,15 +15,15 @@ public class FlailerTargetRoom : MonoBehaviour
     void Update()
     {
         // Recounted every frame. With no tagged targets, 0 equals 0 and mainObject hides at once.
-        int targets = 0;
+        int greenCount = 0;
         for(int i = 0; i < greenTargets.Length; i++)
         {
             if (greenTargets[i].GetComponent<Renderer>().material.color == Color.green)
             {
-              targets++;
+              greenCount++;
             }
         }
-        if (targets == greenTargets.Length)
+        if (greenCount == greenTargets.Length)
         {
             mainObject.SetActive(false);
         }

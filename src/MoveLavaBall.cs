@@ -17,8 +17,8 @@ public class MoveLavaBall : ProjectileMovement
 
     public void RandomTarget()
     {
-        Vector3 player = FindObjectOfType<Entity_Player>().transform.position;
-        AimAt(player + new Vector3(Random.Range(-spread, spread), 0, Random.Range(-spread, spread)));
+        Vector3 playerPos = FindObjectOfType<Entity_Player>().transform.position;
+        AimAt(playerPos + new Vector3(Random.Range(-spread, spread), 0, Random.Range(-spread, spread)));
         Destroy(gameObject, lifeTime);
     }
 }

@@ -20,17 +20,17 @@ public class Room4Door : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        int borthTargets = 0;
+        int greenCount = 0;
         for(int i = 0; i < greenTargets.Length; i++)
         {
             if(greenTargets[i].GetComponent<Renderer>().material.color == Color.green)
             {
-                borthTargets = borthTargets + 1;
+                greenCount = greenCount + 1;
             }
         }
         
         // With no tagged targets, 0 >= 0 activates mainObject on the first frame.
-        if(borthTargets>= greenTargets.Length)
+        if(greenCount>= greenTargets.Length)
         {
             mainObject.SetActive(true);
         }

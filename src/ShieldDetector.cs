@@ -2,11 +2,11 @@ using UnityEngine;
 
 public class ShieldDetector : MonoBehaviour
 {
-    private Entity_Enemy cntl;
+    private Entity_Enemy enemy;
     // Start is called before the first frame update
     void Start()
     {
-        cntl = GetComponentInParent<Entity_Enemy>();
+        enemy = GetComponentInParent<Entity_Enemy>();
     }
 
     // Update is called once per frame
@@ -25,7 +25,7 @@ public class ShieldDetector : MonoBehaviour
         {
             if (other.GetComponentInParent<Control_Shield>().CheckBlock())
             {
-                cntl.Blocked(true);
+                enemy.Blocked(true);
             }
         }
     }
@@ -37,7 +37,7 @@ public class ShieldDetector : MonoBehaviour
     {
         if (other.GetComponent<Shield>())
         {
-            cntl.Blocked(false);
+            enemy.Blocked(false);
         }
     }
 }

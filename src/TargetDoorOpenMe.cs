@@ -10,7 +10,7 @@ public class TargetDoorOpenMe : MonoBehaviour
     GameObject player;
 
     AudioSource gateSound;
-    Animator bruh;
+    Animator anim;
 
     // Start is called before the first frame update
     void Start()
@@ -19,14 +19,14 @@ public class TargetDoorOpenMe : MonoBehaviour
         player = ActBtn.gameObject;
 
         gateSound = GetComponent<AudioSource>();
-        bruh = GetComponent<Animator>();
+        anim = GetComponent<Animator>();
     }
 
     private void OnTriggerEnter(Collider other)
     {
         if (other.gameObject == player)
         {
-            bruh.SetBool("isOpen", true);
+            anim.SetBool("isOpen", true);
         }
     }
 
@@ -35,7 +35,7 @@ public class TargetDoorOpenMe : MonoBehaviour
     /// </summary>
     public void DoorReOpen()
     {
-        bruh.SetBool("isOpen", false);
+        anim.SetBool("isOpen", false);
     }
 
     /// <summary>

@@ -126,11 +126,11 @@ public class TurretBehaviour : Entity_Enemy
 
     public void ShootProjectile()
     {
-        GameObject shotLocation = Instantiate(projectile, shootPosition.position, gameObject.transform.rotation);
+        GameObject shot = Instantiate(projectile, shootPosition.position, gameObject.transform.rotation);
         // The projectile prefab must carry PlayerProjectileTurret.
-        shotLocation.GetComponent<PlayerProjectileTurret>().SetTrajectory(playerAvatar.transform);
+        shot.GetComponent<PlayerProjectileTurret>().SetTrajectory(playerAvatar.transform);
         // The shot is removed after 3 seconds whether or not it hits anything.
-        Destroy(shotLocation, 3);
+        Destroy(shot, 3);
 
         animTurret.ResetTrigger("attackTime");
     }
