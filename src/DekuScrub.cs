@@ -223,9 +223,8 @@ public class DekuScrub : Entity_Enemy {
     dekuAudio.Play();
     GameObject shot =
      Instantiate(projectile, shootPosition.position,
-        gameObject.transform.rotation) as GameObject;
-    shot.GetComponent<ProjectileMovement>().SetTrajectory(chaseTarget
-        .transform);
+        gameObject.transform.rotation);
+    shot.GetComponent<ProjectileMovement>().SetTrajectory(chaseTarget);
     // Every shot is followed by a move to a random nearby spot.
     PlotEscape();
     // The projectile is removed after 3 seconds even if it has hit nothing.
@@ -276,7 +275,7 @@ public class DekuScrub : Entity_Enemy {
     }
     anim.SetBool("isMoving", false);
     anim.SetBool("isDying", true);
-    agent.GetComponent<NavMeshAgent>().velocity = Vector3.zero;
+    agent.velocity = Vector3.zero;
     dying = true;
     hasAttacked = false;
     base.Die();
@@ -286,14 +285,14 @@ public class DekuScrub : Entity_Enemy {
 
   public void Disappear() {
     dekuAudio.PlayOneShot(dekuDeadAudio);
-    spawn.GetComponent<SpawnOnDead>().Spawn();
+    spawn.Spawn();
     Destroy(gameObject);
   }
 
   IEnumerator WaitForDead(float waitTime) {
     dekuAudio.PlayOneShot(dekuDeadAudio);
     yield return new WaitForSeconds(waitTime);
-    spawn.GetComponent<SpawnOnDead>().Spawn();
+    spawn.Spawn();
     Destroy(gameObject);
   }
 

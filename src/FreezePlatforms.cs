@@ -37,7 +37,7 @@ public class FreezePlatforms : MonoBehaviour
                 audioS.PlayOneShot(hitSound);
                 StartCoroutine(FreezeInPlace());
                 trigger.enabled = false;
-                mr.GetComponent<MeshRenderer>().material.color = Color.cyan;
+                mr.material.color = Color.cyan;
             }
         }
     }
@@ -79,6 +79,6 @@ public class FreezePlatforms : MonoBehaviour
         rb.angularVelocity = angularBackup;
         trigger.enabled = true;
         // Assigning the material replaces the cyan-tinted instance.
-        mr.GetComponent<MeshRenderer>().material = normal;
+        mr.material = normal;
 }
 }

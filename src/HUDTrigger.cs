@@ -116,8 +116,8 @@ public class HUDTrigger : MonoBehaviour
         UIBox = BotText.transform.parent.gameObject;
         // The pop-up is the parent of the bottom text. Its first Button is the resume button, and
         // the first Text under that is its label.
-        ResumeButton = (GameObject)UIBox.GetComponentInChildren<Button>().gameObject;
-        ButtonText = (Text)ResumeButton.GetComponentInChildren<Text>();
+        ResumeButton = UIBox.GetComponentInChildren<Button>().gameObject;
+        ButtonText = ResumeButton.GetComponentInChildren<Text>();
         ObjBox = FindObjectOfType<ObjectiveBox>().GetComponent<Text>();
 
         // Components/islands         
@@ -394,9 +394,9 @@ public class HUDTrigger : MonoBehaviour
         Cursor.visible = true; //Mouse not locked during pause
         // With timeScale 0, physics and scaled deltaTime stop, but Update keeps running.
         Time.timeScale = 0f; //Pause Time
-        cplayer.GetComponent<Control_Player>().enabled = false;
-        pCamera.GetComponent<Camera_Rotate>().enabled = false;
-        zLock.GetComponent<Control_Zlock>().enabled = false;
+        cplayer.enabled = false;
+        pCamera.enabled = false;
+        zLock.enabled = false;
         slingshot = FindObjectOfType<Slingshot>();
         // Clearing the selection first makes reselecting the resume button take effect for
         // keyboard or gamepad navigation.
@@ -405,7 +405,7 @@ public class HUDTrigger : MonoBehaviour
 
         if (slingshot != null && slingshot.gameObject.activeInHierarchy)
         {
-            slingshot.GetComponent<Slingshot>().enabled = false;
+            slingshot.enabled = false;
         }
     }
 
@@ -433,11 +433,11 @@ public class HUDTrigger : MonoBehaviour
             Time.timeScale = 1f; //Resume Time
             slingshot = FindObjectOfType<Slingshot>();
             Player.GetComponent<Control_Player>().enabled = true;
-            pCamera.GetComponent<Camera_Rotate>().enabled = true;
-            zLock.GetComponent<Control_Zlock>().enabled = true;
+            pCamera.enabled = true;
+            zLock.enabled = true;
             if (slingshot != null && slingshot.gameObject.activeInHierarchy)
             {
-                slingshot.GetComponent<Slingshot>().enabled = true;
+                slingshot.enabled = true;
             }
         }
         //In the case that the end of huts are reached after pop-up clicked

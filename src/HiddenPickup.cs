@@ -100,9 +100,9 @@ public class HiddenPickup : MonoBehaviour
         Time.timeScale = 0;
 
         //disable controls and camera
-        cplayer.GetComponent<Control_Player>().enabled = false;
-        pCamera.GetComponent<Camera_Rotate>().enabled = false;
-        zLock.GetComponent<Control_Zlock>().enabled = false;
+        cplayer.enabled = false;
+        pCamera.enabled = false;
+        zLock.enabled = false;
         slingshot = FindObjectOfType<Slingshot>();
 
         //select UI button
@@ -112,7 +112,7 @@ public class HiddenPickup : MonoBehaviour
         // If the slingshot exists, and it's active, deactivate it
         if (slingshot != null && slingshot.gameObject.activeInHierarchy)
         {
-            slingshot.GetComponent<Slingshot>().enabled = false;
+            slingshot.enabled = false;
         }
 
     }
@@ -164,12 +164,12 @@ public class HiddenPickup : MonoBehaviour
 
         //reactivate player controls
         Player.GetComponent<Control_Player>().enabled = true;
-        pCamera.GetComponent<Camera_Rotate>().enabled = true;
-        zLock.GetComponent<Control_Zlock>().enabled = true;
+        pCamera.enabled = true;
+        zLock.enabled = true;
 
         if (slingshot != null && slingshot.gameObject.activeInHierarchy)
         {
-            slingshot.GetComponent<Slingshot>().enabled = true;
+            slingshot.enabled = true;
         }
 
 

@@ -84,9 +84,9 @@ public Control_Player player;
         debugMenuUI.SetActive(false);
         Time.timeScale = 1f;
         gameIsDebugging = false;
-        player.GetComponent<Control_Player>().enabled = true;
-        pCamera.GetComponent<Camera_Rotate>().enabled = true;
-        zLock.GetComponent<Control_Zlock>().enabled = true;
+        player.enabled = true;
+        pCamera.enabled = true;
+        zLock.enabled = true;
         // The CharacterController is re-enabled here because Teleport disables it before moving
         // the player.
         player.gameObject.GetComponent<CharacterController>().enabled = true;
@@ -98,7 +98,7 @@ public Control_Player player;
             EventSystem.current.SetSelectedGameObject(PopResumeButton);
         }
         if (sShot.activeInHierarchy)
-            slingshot.GetComponent<Slingshot>().enabled = true;
+            slingshot.enabled = true;
         else
         { }
     }
@@ -116,13 +116,13 @@ public Control_Player player;
         // EventSystem runs on unscaled time.
         Time.timeScale = 0f;
         gameIsDebugging = true;
-        player.GetComponent<Control_Player>().enabled = false;
-        pCamera.GetComponent<Camera_Rotate>().enabled = false;
-        zLock.GetComponent<Control_Zlock>().enabled = false;
+        player.enabled = false;
+        pCamera.enabled = false;
+        zLock.enabled = false;
         EventSystem.current.SetSelectedGameObject(null);
         EventSystem.current.SetSelectedGameObject(firstSelected);
         if (sShot.activeInHierarchy)
-            slingshot.GetComponent<Slingshot>().enabled = false;
+            slingshot.enabled = false;
         else
         { }
     }
@@ -143,7 +143,7 @@ public Control_Player player;
     public void KillPlayer()
     {
         killPlayer = FindObjectOfType<Entity_Player>();
-        killPlayer.GetComponent<Entity_Player>().Die();
+        killPlayer.Die();
         ResumeGame();
         // This is set after ResumeGame hides the cursor, so the cursor ends up visible.
         Cursor.visible = true;
@@ -168,7 +168,7 @@ public Control_Player player;
     {
         // An enabled CharacterController would override a direct position write, so it is switched
         // off first. ResumeGame turns it back on.
-        playerController.gameObject.GetComponent<CharacterController>().enabled = false;
+        playerController.enabled = false;
         player.transform.position = teleportPoint.transform.position;
         ResumeGame();
     }
@@ -180,8 +180,8 @@ public Control_Player player;
         // timeScale is global and survives scene loads, so it is reset before reloading.
         Time.timeScale = 1f;
         gameIsDebugging = false;
-        player.GetComponent<Control_Player>().enabled = true;
-        pCamera.GetComponent<Camera_Rotate>().enabled = true;
+        player.enabled = true;
+        pCamera.enabled = true;
         gm.NewGame();
         SceneManager.LoadScene(SceneManager.GetActiveScene().name);
     }
@@ -192,8 +192,8 @@ public Control_Player player;
         debugMenuUI.SetActive(false);
         Time.timeScale = 1f;
         gameIsDebugging = false;
-        player.GetComponent<Control_Player>().enabled = true;
-        pCamera.GetComponent<Camera_Rotate>().enabled = true;
+        player.enabled = true;
+        pCamera.enabled = true;
         gm.LoadCheckpoint();
     }
 
@@ -201,24 +201,24 @@ public Control_Player player;
     {
         // The spawn point is 1 unit up and 1 unit along world Z from the player, not along the
         // player's facing. For example, a player at (0,0,0) gets a pickup at (0,1,1).
-        GameObject health1 = Instantiate(health, new Vector3(player.transform.position.x, player.transform.position.y + 1f, player.transform.position.z + 1f), this.gameObject.transform.rotation) as GameObject;
+        Instantiate(health, new Vector3(player.transform.position.x, player.transform.position.y + 1f, player.transform.position.z + 1f), transform.rotation);
         ResumeGame();
     }
     public void AmmoSpawn()
     {
-        GameObject ammo1 = Instantiate(ammo, new Vector3(player.transform.position.x, player.transform.position.y + 1f, player.transform.position.z + 1f), this.gameObject.transform.rotation) as GameObject;
+        Instantiate(ammo, new Vector3(player.transform.position.x, player.transform.position.y + 1f, player.transform.position.z + 1f), transform.rotation);
         ResumeGame();
     }
     public void BombSpawn()
     {
-        GameObject bomb1 = Instantiate(bombObject, new Vector3(player.transform.position.x, player.transform.position.y + 1f, player.transform.position.z + 1f), this.gameObject.transform.rotation) as GameObject;
+        Instantiate(bombObject, new Vector3(player.transform.position.x, player.transform.position.y + 1f, player.transform.position.z + 1f), transform.rotation);
         ResumeGame();
 
     }
     public void SpawnSomeLava()
     {
         // The lava appears at the player's height, 5 units along world Z.
-        GameObject lava1 = Instantiate(lavaObject, new Vector3(player.transform.position.x, player.transform.position.y, player.transform.position.z + 5f), this.gameObject.transform.rotation) as GameObject;
+        Instantiate(lavaObject, new Vector3(player.transform.position.x, player.transform.position.y, player.transform.position.z + 5f), transform.rotation);
         ResumeGame();
     }
 }

@@ -93,9 +93,9 @@ public class JALTAVEL_PauseMenu : MonoBehaviour
         // closes.
         Time.timeScale = 1f;
         gameIsPaused = false;
-        player.GetComponent<Control_Player>().enabled = true;
-        pCamera.GetComponent<Camera_Rotate>().enabled = true;
-        zLock.GetComponent<Control_Zlock>().enabled = true;
+        player.enabled = true;
+        pCamera.enabled = true;
+        zLock.enabled = true;
         // If the tutorial popup is still up, focus returns to its resume button.
         if (UIPopUpBox.activeInHierarchy)
         {
@@ -103,7 +103,7 @@ public class JALTAVEL_PauseMenu : MonoBehaviour
             EventSystem.current.SetSelectedGameObject(PopResumeButton);
         }
         if (sShot.activeInHierarchy)
-            slingshot.GetComponent<Slingshot>().enabled = true;
+            slingshot.enabled = true;
         else
         { }
     }
@@ -125,13 +125,13 @@ public class JALTAVEL_PauseMenu : MonoBehaviour
         // may still run while time is stopped.
         Time.timeScale = 0f;
         gameIsPaused = true;
-        player.GetComponent<Control_Player>().enabled = false;
-        pCamera.GetComponent<Camera_Rotate>().enabled = false;
-        zLock.GetComponent<Control_Zlock>().enabled = false;
+        player.enabled = false;
+        pCamera.enabled = false;
+        zLock.enabled = false;
         EventSystem.current.SetSelectedGameObject(null);
         EventSystem.current.SetSelectedGameObject(pausedFirstButton);
         if (sShot.activeInHierarchy)
-            slingshot.GetComponent<Slingshot>().enabled = false;
+            slingshot.enabled = false;
         else
         { }
     }

@@ -34,7 +34,7 @@ public class PlatformATrigger : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (button.GetComponent<FloorButton>().buttonEngaged == true && button.GetComponent<FloorButton>().boxInTrigger == true && triggerActive == false)
+        if (button.buttonEngaged == true && button.boxInTrigger == true && triggerActive == false)
         {
             // StartMoving sets triggerActive before its first yield, so it starts once.
             StartCoroutine(StartMoving());
@@ -54,7 +54,7 @@ public class PlatformATrigger : MonoBehaviour
 
     private IEnumerator StartMoving() {
         triggerActive = true;
-        frozen.GetComponent<FreezePlatforms>().active = true;
+        frozen.active = true;
         platform.GetComponent<BoxCollider>().enabled = true;
         platform.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
         // WaitForSecondsRealtime ignores timeScale, so the camera look comes 2 s of real time

@@ -82,15 +82,15 @@ public class PlatformBTrigger : MonoBehaviour
 
     private IEnumerator StartMoving()
     {
-        platform.GetComponent<MovingPlatform>().travelTime = 0.01f; //speed up the platform
+        platform.travelTime = 0.01f; //speed up the platform
         platform.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None; //unfreeze platform
         platform.GetComponent<BoxCollider>().enabled = true; //activate platform collider
-        frozen.GetComponent<FreezePlatforms>().active = true; //allow platform to be frozen (if it's in flight)
+        frozen.active = true; //allow platform to be frozen (if it's in flight)
         // The real-time wait of 1 s ignores timeScale.
         yield return wait; //wait for set amount of time
         look.Ready(); //Look at the platform to indicate it's moving temporarily.
         // The objective advances only after the camera look.
-        objectScript.GetComponent<ObjectiveObject>().FollowingObjectiveTrigger();
+        objectScript.FollowingObjectiveTrigger();
     }
 
     public void ActionComplete()

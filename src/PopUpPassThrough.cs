@@ -27,7 +27,7 @@ public class PopUpPassThrough : MonoBehaviour
         enPlay = FindObjectOfType<Entity_Player>();
         AS = GetComponent<AudioSource>();
         // A Lava object must exist in the scene, or this line throws.
-        RoomAnim = (FindObjectOfType<Lava>()).GetComponentInParent<Animator>();
+        RoomAnim = FindObjectOfType<Lava>().GetComponentInParent<Animator>();
     }
     
     /// <summary>
@@ -42,7 +42,7 @@ public class PopUpPassThrough : MonoBehaviour
     {
         SpitSound();
         // The clone is created as a child of spawnPoint.
-        GameObject clone = (GameObject)Instantiate(lavaball, spawnPoint);
+        GameObject clone = Instantiate(lavaball, spawnPoint);
         clone.GetComponent<MoveLavaBall>().SetTarget();
         
     }
@@ -51,7 +51,7 @@ public class PopUpPassThrough : MonoBehaviour
     public void ShortFire()
     {
         SpitSound();
-        GameObject clone = (GameObject)Instantiate(lavaball, spawnPoint);
+        GameObject clone = Instantiate(lavaball, spawnPoint);
         clone.GetComponent<MoveLavaBall>().RandomTarget();
     }
     

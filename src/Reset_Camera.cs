@@ -17,7 +17,7 @@ public class Reset_Camera : MonoBehaviour
         // key stays down.
         if(Input.GetKey(KeyCode.Tab))
         {
-            cam.GetComponent<Camera_Rotate>().PlayerLook();
+            cam.PlayerLook();
         }
     }
 }

@@ -20,9 +20,9 @@ public class RespawnTrigger : MonoBehaviour
         {
             // The CharacterController is disabled first, because an enabled one overrides a direct
             // position change. Then 1 damage is applied.
-            playerController.gameObject.GetComponent<CharacterController>().enabled = false;
+            playerController.enabled = false;
             playerController.transform.position = teleportPoint.transform.position;
-            player.GetComponent<Entity_Player>().Damaged(1, 1.0f);
+            player.Damaged(1, 1.0f);
         }
 
     }
@@ -30,7 +30,7 @@ public class RespawnTrigger : MonoBehaviour
     private void OnTriggerExit(Collider other)
     {
         // Any collider leaving re-enables the controller.
-        playerController.gameObject.GetComponent<CharacterController>().enabled = true;
+        playerController.enabled = true;
     }
 
     // Update is called once per frame

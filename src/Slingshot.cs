@@ -121,7 +121,6 @@ public class Slingshot : MonoBehaviour
         RaycastHit hit;
         // If the ray hits nothing, such as the sky, the seed aims at a far point along it.
         if (!Physics.Raycast(centre, out hit)) hit.point = centre.GetPoint(1000f);
-        Transform firepoint = FakeBullet.transform;
         // Spawned at the camera so the shot lines up with the crosshair.
         GameObject b = Instantiate(seed, cam.transform.position, cam.transform.rotation);
         Vector3 thisWay = hit.point - b.transform.position;

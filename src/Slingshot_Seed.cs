@@ -35,10 +35,9 @@ public class Slingshot_Seed : MonoBehaviour
     /// split again.
     /// </summary>
     public void BulletInfo(Vector3 v, int d, bool t) {
-        Vector3 aim = v;
         damage = d;
         // Impulse of 50 times a unit direction gives every seed the same launch speed.
-        this.GetComponent<Rigidbody>().AddForce(aim * 50, ForceMode.Impulse);
+        this.GetComponent<Rigidbody>().AddForce(v * 50, ForceMode.Impulse);
         if ( t ) {
             Vector3 leftAim = v;
             Vector3 rightAim = v;

@@ -24,7 +24,7 @@ public class TargetEnabled : MonoBehaviour
     void Update()
     {
         // While lockedIn stays true, a new three-second coroutine starts every frame.
-        if (locked.GetComponent<Pushable>().lockedIn)
+        if (locked.lockedIn)
         {
             StartCoroutine(EnableTarget());
         }

@@ -60,8 +60,7 @@ public class TurretBehaviour : Entity_Enemy
             }
         }
         
-        float distToPlayer = Vector3.Distance(playerAvatar.position, transform.position);
-        if(distToPlayer <= detectionRadius)
+        if(dist <= detectionRadius)
         {
             isActive = true;
             animTurret.SetBool("playerDetected", true);
@@ -128,7 +127,7 @@ public class TurretBehaviour : Entity_Enemy
     {
         GameObject shot = Instantiate(projectile, shootPosition.position, gameObject.transform.rotation);
         // The projectile prefab must carry PlayerProjectileTurret.
-        shot.GetComponent<PlayerProjectileTurret>().SetTrajectory(playerAvatar.transform);
+        shot.GetComponent<PlayerProjectileTurret>().SetTrajectory(playerAvatar);
         // The shot is removed after 3 seconds whether or not it hits anything.
         Destroy(shot, 3);
 
