@@ -129,7 +129,6 @@ public class HUDTrigger : MonoBehaviour
         Player = cplayer.gameObject;
         aSource = GetComponent<AudioSource>();
 
-        // The first child must be the end-level ghost.
         EndGhost = transform.GetChild(0).gameObject; // endlevel ghost (must be the first child of parent object)
 
         // should summon airship?

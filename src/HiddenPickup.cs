@@ -40,7 +40,7 @@ public class HiddenPickup : MonoBehaviour
     /// Each tutorial text object is expected to be unique in the scene, since the first found is
     /// used.
     /// </summary>
-    [SerializeField] private void Awake()
+    private void Awake()
     {
         //Grab the GM object, component
         gm = GameObject.FindGameObjectWithTag("GM").GetComponent<GameMaster>();

@@ -319,7 +319,7 @@ public class PushMe : MonoBehaviour
     {
         if (other.gameObject == Player)
         {
-            if ((!lockedIn))
+            if (!lockedIn)
             {
                 ActionButton.selected = this.gameObject;
                 ActionButton.Push();
