@@ -16,8 +16,8 @@ public class JALTAVEL_PauseMenu : MonoBehaviour
     public static bool gameIsPaused = false;
     public Gamepad gamepad;
     public GameObject pauseMenuUI;
-    private Camera_Rotate camro;
-    private Camera_Perspectives camper;
+    private Camera_Rotate camRot;
+    private Camera_Perspectives camPer;
     public Slider ThirdSense, FirstSense;
 
     public Control_Player player;
@@ -39,8 +39,8 @@ public class JALTAVEL_PauseMenu : MonoBehaviour
 
         UIPopUpBox = FindObjectOfType<TutorialTopText>().transform.parent.gameObject;
         PopResumeButton = UIPopUpBox.GetComponentInChildren<Button>().gameObject;
-        camper = FindObjectOfType<Camera_Perspectives>();
-        camro = FindObjectOfType<Camera_Rotate>();
+        camPer = FindObjectOfType<Camera_Perspectives>();
+        camRot = FindObjectOfType<Camera_Rotate>();
         // The first child's children 0 to 3 are the main pause panels, shown and hidden as a
         // group, so the hierarchy order matters.
         mainMenuUI1 = transform.GetChild(0).GetChild(0).gameObject;
@@ -184,8 +184,8 @@ public class JALTAVEL_PauseMenu : MonoBehaviour
         soundMenuUI.SetActive(true);
         // The sliders start from the cameras' current values. They are written back only in
         // ExitSound.
-        FirstSense.value = camper.GetSensitivity();
-        ThirdSense.value = camro.GetLookSense();
+        FirstSense.value = camPer.GetSensitivity();
+        ThirdSense.value = camRot.GetLookSense();
         EventSystem.current.SetSelectedGameObject(null);
         EventSystem.current.SetSelectedGameObject(soundFirstbutton);
     }
@@ -207,8 +207,8 @@ public class JALTAVEL_PauseMenu : MonoBehaviour
         mainMenuUI4.SetActive(true);
         soundMenuUI.SetActive(false);
         // Slider values are applied to the cameras as this submenu closes.
-        camper.SetSensitivity(FirstSense.value);
-        camro.SetLookSense(ThirdSense.value);
+        camPer.SetSensitivity(FirstSense.value);
+        camRot.SetLookSense(ThirdSense.value);
         EventSystem.current.SetSelectedGameObject(null);
         EventSystem.current.SetSelectedGameObject(pausedFirstButton);
     }
